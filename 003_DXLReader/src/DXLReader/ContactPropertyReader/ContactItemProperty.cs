@@ -1,0 +1,6 @@
+namespace ReaderDXL
+{
+    internal class ContactItemProperty
+    {
+    }
+}

@@ -1,0 +1,55 @@
+using TORTEZA.MailExaminerCommon;
+using TORTEZA.Reader.Reader2;
+using System;
+
+namespace ReaderDXL
+{
+    internal class DXLFactory : IReaderFactory2
+    {
+        DXLManager dxlmanager;
+        IReader2 readerObject;
+
+        public DXLFactory()
+        {
+            dxlmanager = null;
+            readerObject = null;
+        }
+
+        public override IReader2 CreateInstance(CreateParam p_objCreateInstanceParams, string p_strkey)
+        {
+            dxlmanager = GenerateInstance(p_objCreateInstanceParams);
+            readerObject = dxlmanager;
+            return readerObject;
+        }
+
+        private DXLManager GenerateInstance(CreateParam p_objCreateParams)
+        {
+            DXLManager objManager = new ReadDXL(p_objCreateParams);
+            return objManager;
+        }
+
+        #region Method to be Removed
+
+        public override object InitialiseSession()
+        {
+            throw new NotSupportedException();
+        }
+
+        public override TORTEZA.Reader.IReader CreateInstance(DeSerialiseParams p_objDeSerialiseParams, string p_strKey)
+        {
+            throw new NotSupportedException();
+        }
+
+        public override TORTEZA.Reader.IReader CreateInstance(string p_strSourcePath, string p_strDestFolderPath, string p_strKey)
+        {
+            throw new NotSupportedException();
+        }
+
+        public override TORTEZA.Reader.IReader CreateInstance(string p_strSourcePath, string p_strDestFolderPath, string p_strFileType, string p_strKey)
+        {
+            throw new NotSupportedException();
+        }
+
+        #endregion Method to be Removed
+    }
+}
