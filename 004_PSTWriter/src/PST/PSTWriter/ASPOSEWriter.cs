@@ -55,7 +55,6 @@ namespace PSTWriter
                 {
                     m_objLogFile.LogError(CLASS_NAME, METHOD_NAME, "PST file not created sucessfully. ");
                 }
-                m_pstFileName = p_filePath;
                 m_originalPSTFileName = p_filePath;
                 m_PSTMaxFileSize = p_PSTMaxFileSize;
                 m_guid = Guid.NewGuid();
@@ -184,7 +183,6 @@ namespace PSTWriter
                         m_objLogFile.LogError(CLASS_NAME, METHOD_NAME, " Error while creating PredefinedFolder in " + p_filePath + " due to :- " + preException.Message);
                     }
                     bRetVal = true;
-                    m_pstFileName = p_filePath;
                     m_ObjPersonalStorage.Store.ChangeDisplayName(Path.GetFileNameWithoutExtension(p_filePath));
                 }
                 else
@@ -469,7 +467,7 @@ namespace PSTWriter
                         {
                             fileName = fileName.Substring(0, fileName.LastIndexOf("("));
                         }
-                        p_createdPstName = p_pstFileName.Substring(0, p_pstFileName.LastIndexOf(@"\")) +  @"\" + fileName.Trim() + " (" + increment + ").pst";
+                        p_createdPstName = Path.Combine(Path.GetDirectoryName(p_pstFileName), fileName.Trim() + " (" + increment + ").pst");
                     }
                     bPSTCreated = CreatePST(p_createdPstName, Mode.Create);
                     if (bPSTCreated == false)
@@ -873,7 +871,7 @@ namespace PSTWriter
                         try
                         {
                             if (p_sysEmail.Importance >= 0 && p_sysEmail.Importance <= 2)
-                                objMailMessage.Priority = MailPriority.Low;
+                                objMailMessage.Priority = (MailPriority)p_sysEmail.Importance;
                         }
                         catch (Exception exce)
                         {
@@ -3098,10 +3096,10 @@ namespace PSTWriter
                         if (!string.IsNullOrEmpty(p_ContactItemObj.AssistantTelephoneNumber))
                             objContact.Telephones.AssistantTelephoneNumber = p_ContactItemObj.AssistantTelephoneNumber;
 
-                        if (!string.IsNullOrEmpty(p_ContactItemObj.AssistantTelephoneNumber))
+                        if (!string.IsNullOrEmpty(p_ContactItemObj.CallbackTelephoneNumber))
                             objContact.Telephones.CallbackTelephoneNumber = p_ContactItemObj.CallbackTelephoneNumber;
 
-                        if (!string.IsNullOrEmpty(p_ContactItemObj.CallbackTelephoneNumber))
+                        if (!string.IsNullOrEmpty(p_ContactItemObj.CarTelephoneNumber))
                             objContact.Telephones.CarTelephoneNumber = p_ContactItemObj.CarTelephoneNumber;
 
                         if (!string.IsNullOrEmpty(p_ContactItemObj.CompanyMainTelephoneNumber))
@@ -3533,11 +3531,11 @@ namespace PSTWriter
                     if (!string.IsNullOrEmpty(p_objTaskItem.Owner))
                         iTask.Users.Owner = p_objTaskItem.Owner;
                     iTask.Users.Ownership =(MapiTaskOwnership)p_objTaskItem.Ownership;
-                    if (string.IsNullOrEmpty(p_objTaskItem.SenderEmailAddress))
+                    if (!string.IsNullOrEmpty(p_objTaskItem.SenderEmailAddress))
                         iTask.Users.Assigner.EmailAddress = p_objTaskItem.SenderEmailAddress;
-                    if (string.IsNullOrEmpty(p_objTaskItem.SenderEmailType))
+                    if (!string.IsNullOrEmpty(p_objTaskItem.SenderEmailType))
                         iTask.Users.Assigner.AddressType = p_objTaskItem.SenderEmailType;
-                    if (string.IsNullOrEmpty(p_objTaskItem.SenderName))
+                    if (!string.IsNullOrEmpty(p_objTaskItem.SenderName))
                         iTask.Users.Assigner.DisplayName = iTask.Users.Assigner.OriginalDisplayName = p_objTaskItem.SenderName;
                     if (!string.IsNullOrEmpty(p_objTaskItem.Delegator))
                         iTask.Users.Delegator = p_objTaskItem.Delegator;

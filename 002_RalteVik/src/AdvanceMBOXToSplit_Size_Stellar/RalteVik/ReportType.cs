@@ -1,0 +1,7 @@
+namespace RalteVik
+{
+    internal enum ReportType
+    {
+        None
+    }
+}
