@@ -287,7 +287,6 @@ namespace ReaderDXL
           }
           else
           {
-            ObjFolderEntry.EntryList = new Dictionary<string, string>();
             ObjFolderEntry.EntryList.Add(p_ObjMail.m_objMailID.GetUniqueID(), p_ObjMail.FolderPath);
           }
         }
