@@ -13,6 +13,17 @@ namespace ConverterTests
     /// </summary>
     public class MainUITests
     {
+        /// <summary>
+        /// Settings' static constructor saves the config of the running exe, which is the test host here: keep the host's file
+        /// </summary>
+        static MainUITests()
+        {
+            string strHostConfig = Application.ExecutablePath + ".config";
+            string strKept = File.Exists(strHostConfig) ? File.ReadAllText(strHostConfig) : null;
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Settings).TypeHandle);
+            if (strKept != null) File.WriteAllText(strHostConfig, strKept);
+        }
+
         [Fact]
         public void SettingsReturnAppConfigValues()
         {
