@@ -39,6 +39,7 @@ namespace RalteVik
         private List<string> m_listPSTFiles;
         private int m_iExported;
         private int m_iFailed;
+        private string m_strCurrentSubject;
         #endregion Conversion state
 
         #region Constructor
@@ -159,26 +160,32 @@ namespace RalteVik
             Folder objFolder;
             if (p_objFolderID != null && m_dictFolders.TryGetValue(p_objFolderID.m_strFolderID, out objFolder))
             {
+                m_strCurrentSubject = p_objItem.Subject;
                 m_objWriter.AddItem(objFolder, new PSTWriter.CreateParams { TempStorageFolderPath = m_strAttachFolder, objGenericMsgItem = p_objItem });
             }
         }
 
         private void ItemExported(ItemInfo p_objInfo, bool p_bExported)
         {
+            string strSubject = string.IsNullOrEmpty(p_objInfo.Subject) ? m_strCurrentSubject : p_objInfo.Subject;
             BeginInvoke((MethodInvoker)delegate
             {
                 if (p_bExported) m_iExported++; else m_iFailed++;
                 if (!string.IsNullOrEmpty(p_objInfo.SavedFilePath) && !m_listPSTFiles.Contains(p_objInfo.SavedFilePath))
                     m_listPSTFiles.Add(p_objInfo.SavedFilePath);
-                m_lstStatus.Items.Add((p_bExported ? "Exported: " : "Failed: ") + p_objInfo.Subject + (p_bExported ? "" : " (" + p_objInfo.ErrorMsg + ")"));
-                m_lstStatus.TopIndex = m_lstStatus.Items.Count - 1;
+                AddLine((p_bExported ? "Exported: " : "Failed: ") + strSubject + (p_bExported ? "" : " (" + p_objInfo.ErrorMsg + ")"));
             });
+        }
+
+        private void AddLine(string p_strLine)
+        {
+            m_lstStatus.TopIndex = m_lstStatus.Items.Add(p_strLine);
         }
 
         private void ConversionCompleted()
         {
             m_objWriter.Release();
-            m_lstStatus.Items.Add("Done: " + m_iExported + " item(s) exported, " + m_iFailed + " failed. PST file(s): " + string.Join(", ", m_listPSTFiles.ToArray()));
+            AddLine("Done: " + m_iExported + " item(s) exported, " + m_iFailed + " failed. PST file(s): " + string.Join(", ", m_listPSTFiles.ToArray()));
             m_btnConvert.Enabled = true;
             m_btnStop.Enabled = false;
         }
