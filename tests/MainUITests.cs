@@ -6,6 +6,9 @@ using Aspose.Email.Outlook.Pst;
 using RalteVik;
 using Xunit;
 
+// ASPOSEWriter keeps its logger in a static field that Release clears: writers of different tests must not overlap
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace ConverterTests
 {
     /// <summary>

@@ -17,7 +17,6 @@ namespace ConverterTests
   /// The PST writer's jobs (issue 2), each through ASPOSEWriter and read back with PersonalStorage.FromFile
   /// (one collection for all writer tests: Release clears the writer's static logger)
   /// </summary>
-  [Collection("ASPOSEWriter")]
   public class WriterTests : IDisposable
   {
     private readonly string m_root = Path.Combine(Path.GetTempPath(), "pstw" + Guid.NewGuid().ToString("N"));
