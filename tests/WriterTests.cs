@@ -171,6 +171,16 @@ namespace ConverterTests
     }
 
     [Fact]
+    public void RtfOnlyAppointmentBodyIsStoredAsHtml()
+    {
+      ASPOSEWriter f_objWriter = Writer();
+      Assert.True(Add(f_objWriter, F("Calender", FolderType.Appointment), new AppointmentItem { Subject = "Rtf", Start = DateTime.Today, End = DateTime.Today.AddHours(1), BodyFormat = 2, RTFBody = @"{\rtf1\ansi{\fonttbl{\f0 Arial;}}\f0 Plan for \b Monday\b0\par}" }));
+      string f_strHtml = One("Calender")["BodyHtml"];
+      Assert.Contains("Plan for", f_strHtml);
+      Assert.Contains("Monday</", f_strHtml);
+    }
+
+    [Fact]
     public void Job5_AddFolderItemsAddsEveryItemWithOneEventEach()
     {
       ASPOSEWriter f_objWriter = Writer();
