@@ -44,7 +44,7 @@ namespace ConverterTests
       return "<item name='" + p_strName + "'><datetime>" + p_strValue + "</datetime></item>";
     }
 
-    private const string MEMO = "<item name='From'><text>CN=Ann/O=Acme</text></item><item name='SendTo'><textlist><text>bob@x.com</text><text>cy@x.com</text></textlist></item><item name='Subject'><text>Hi</text></item><item name='PostedDate'><datetime>20120315T101500,00+01</datetime></item><item name='Importance'><text>1</text></item><item name='Body'><richtext><par>line one<break/>line two</par><par><run><font/>bold</run></par></richtext></item><item name='$FILE' summary='true' sign='true' seal='true'><object><file hosttype='msdos' compression='none' flags='storedindoc' encoding='none' name='a.txt'><created><datetime>20120315T101500,00+01</datetime></created><filedata>SGVsbG8=</filedata></file></object></item>";
+    private const string MEMO = "<item name='From'><text>CN=Ann/O=Acme</text></item><item name='SendTo'><textlist><text>bob@x.com</text><text>cy@x.com</text></textlist></item><item name='Subject'><text>Hi</text></item><item name='PostedDate'><datetime>20120315T101500,00+01</datetime></item><item name='Importance'><text>1</text></item><item name='Body'><richtext>\n<pardef id='1'/>\n<par def='1'>line one<break/>line two</par>\n<par def='1'>Hi <run><font style='bold'/>Bob</run>, the <run><font style='italic'/>new</run> <run><font style='bold'/>report</run><run><font size='9pt'/> </run><run>is ready.</run></par>\n<par def='1'>Press <button width='2in' type='normal'><code event='click'><formula>@Command([FileSave])</formula></code>Save</button> to keep it.</par>\n</richtext></item><item name='$FILE' summary='true' sign='true' seal='true'><object><file hosttype='msdos' compression='none' flags='storedindoc' encoding='none' name='a.txt'><created><datetime>20120315T101500,00+01</datetime></created><filedata>SGVsbG8=</filedata></file></object></item>";
 
     /// <summary>A reader from the factory with every event recorded</summary>
     private class Rec
@@ -106,7 +106,7 @@ namespace ConverterTests
       Assert.Equal("bob@x.com; cy@x.com", f_objMail.To);
       Assert.Equal(At(2012, 3, 15, 10, 15, 1), f_objMail.SentOn);
       Assert.Equal(1, f_objMail.Importance);
-      Assert.Equal("line one\r\nline two\r\nbold", f_objMail.Body);
+      Assert.Equal("line one\r\nline two\r\nHi Bob, the new report is ready.\r\nPress Save to keep it.", f_objMail.Body);
       TORTEZA.SysMessagingItems.Attachment f_objAttach = (TORTEZA.SysMessagingItems.Attachment)f_objMail.Attachments.Cast<object>().Single();
       Assert.Equal("a.txt", f_objAttach.FileName);
       Assert.Equal("Hello", Encoding.ASCII.GetString(File.ReadAllBytes(f_objAttach.Attachment_Path)));

@@ -15,8 +15,8 @@ namespace Logger
     {
         #region Members
         private const string REPOSITORY_NAME = "TORTEZA.Logger";
-        private static readonly object s_objLock = new object();
-        private static bool s_bConfigured = false;
+        private static readonly object m_objLock = new object();
+        private static bool m_bConfigured = false;
         private ILog m_objLog = null;
         #endregion Members
 
@@ -32,9 +32,9 @@ namespace Logger
         {
             try
             {
-                lock (s_objLock)
+                lock (m_objLock)
                 {
-                    if (!s_bConfigured)
+                    if (!m_bConfigured)
                     {
                         PatternLayout f_objLayout = new PatternLayout("%date [%thread] %-5level %logger - %message%newline%exception");
                         f_objLayout.ActivateOptions();
@@ -49,7 +49,7 @@ namespace Logger
                         f_objAppender.Layout = f_objLayout;
                         f_objAppender.ActivateOptions();
                         BasicConfigurator.Configure(LogManager.CreateRepository(REPOSITORY_NAME), f_objAppender);
-                        s_bConfigured = true;
+                        m_bConfigured = true;
                     }
                 }
                 m_objLog = LogManager.GetLogger(REPOSITORY_NAME, p_strModuleName);

@@ -9,6 +9,7 @@ namespace RalteVik
     using PSTWriter;
     using ReaderDXL;
     using TORTEZA.MailExaminerCommon;
+    using TORTEZA.Reader;
     using TORTEZA.Reader.Reader2;
     using TORTEZA.SysMessagingItems;
     using TORTEZA.Writer;
@@ -21,8 +22,14 @@ namespace RalteVik
     {
         #region Controls
         private CyvaVexUIForm m_objParentForm;
+        private Label m_lblSource;
+        private Label m_lblDestination;
+        private Label m_lblSplitSize;
         internal TextBox m_txtSource;
+        private Button m_btnFile;
+        private Button m_btnFolder;
         internal TextBox m_txtDestination;
+        private Button m_btnBrowse;
         internal NumericUpDown m_numSplitSize;
         internal Button m_btnConvert;
         internal Button m_btnStop;
@@ -56,46 +63,167 @@ namespace RalteVik
         #region InitializeComponent
         private void InitializeComponent()
         {
+            this.m_lblSource = new Label();
+            this.m_txtSource = new TextBox();
+            this.m_btnFile = new Button();
+            this.m_btnFolder = new Button();
+            this.m_lblDestination = new Label();
+            this.m_txtDestination = new TextBox();
+            this.m_btnBrowse = new Button();
+            this.m_lblSplitSize = new Label();
+            this.m_numSplitSize = new NumericUpDown();
+            this.m_btnConvert = new Button();
+            this.m_btnStop = new Button();
+            this.m_progressBar = new ProgressBar();
+            this.m_lstStatus = new ListBox();
+            this.m_objWorker = new BackgroundWorker();
+            ((ISupportInitialize)(this.m_numSplitSize)).BeginInit();
+            this.SuspendLayout();
+            this.m_lblSource.AutoSize = true;
+            this.m_lblSource.Location = new Point(20, 23);
+            this.m_lblSource.Name = "m_lblSource";
+            this.m_lblSource.TabIndex = 0;
+            this.m_lblSource.Text = "DXL file or folder:";
+            this.m_txtSource.Location = new Point(180, 20);
+            this.m_txtSource.Name = "m_txtSource";
+            this.m_txtSource.Size = new Size(410, 20);
+            this.m_txtSource.TabIndex = 1;
+            this.m_btnFile.Location = new Point(600, 18);
+            this.m_btnFile.Name = "m_btnFile";
+            this.m_btnFile.Size = new Size(80, 23);
+            this.m_btnFile.TabIndex = 2;
+            this.m_btnFile.Text = "File...";
+            this.m_btnFile.Click += new EventHandler(this.btnFile_Click);
+            this.m_btnFolder.Location = new Point(690, 18);
+            this.m_btnFolder.Name = "m_btnFolder";
+            this.m_btnFolder.Size = new Size(85, 23);
+            this.m_btnFolder.TabIndex = 3;
+            this.m_btnFolder.Text = "Folder...";
+            this.m_btnFolder.Click += new EventHandler(this.btnFolder_Click);
+            this.m_lblDestination.AutoSize = true;
+            this.m_lblDestination.Location = new Point(20, 63);
+            this.m_lblDestination.Name = "m_lblDestination";
+            this.m_lblDestination.TabIndex = 4;
+            this.m_lblDestination.Text = "PST to create:";
+            this.m_txtDestination.Location = new Point(180, 60);
+            this.m_txtDestination.Name = "m_txtDestination";
+            this.m_txtDestination.Size = new Size(410, 20);
+            this.m_txtDestination.TabIndex = 5;
+            this.m_btnBrowse.Location = new Point(600, 58);
+            this.m_btnBrowse.Name = "m_btnBrowse";
+            this.m_btnBrowse.Size = new Size(80, 23);
+            this.m_btnBrowse.TabIndex = 6;
+            this.m_btnBrowse.Text = "Browse...";
+            this.m_btnBrowse.Click += new EventHandler(this.btnBrowse_Click);
+            this.m_lblSplitSize.AutoSize = true;
+            this.m_lblSplitSize.Location = new Point(20, 103);
+            this.m_lblSplitSize.Name = "m_lblSplitSize";
+            this.m_lblSplitSize.TabIndex = 7;
+            this.m_lblSplitSize.Text = "Split size (MB, 0: no split):";
+            this.m_numSplitSize.Location = new Point(180, 100);
+            this.m_numSplitSize.Maximum = decimal.MaxValue;
+            this.m_numSplitSize.Name = "m_numSplitSize";
+            this.m_numSplitSize.Size = new Size(120, 20);
+            this.m_numSplitSize.TabIndex = 8;
+            this.m_numSplitSize.Value = TORTEZA.PSTWriter.CommonMessageLiterals.PSTMaxFileSizeLimit / (1024 * 1024);
+            this.m_btnConvert.Location = new Point(180, 140);
+            this.m_btnConvert.Name = "m_btnConvert";
+            this.m_btnConvert.Size = new Size(100, 23);
+            this.m_btnConvert.TabIndex = 9;
+            this.m_btnConvert.Text = "Convert";
+            this.m_btnConvert.Click += new EventHandler(this.btnConvert_Click);
+            this.m_btnStop.Enabled = false;
+            this.m_btnStop.Location = new Point(290, 140);
+            this.m_btnStop.Name = "m_btnStop";
+            this.m_btnStop.Size = new Size(100, 23);
+            this.m_btnStop.TabIndex = 10;
+            this.m_btnStop.Text = "Stop";
+            this.m_btnStop.Click += new EventHandler(this.btnStop_Click);
+            this.m_progressBar.Location = new Point(20, 180);
+            this.m_progressBar.Name = "m_progressBar";
+            this.m_progressBar.Size = new Size(755, 20);
+            this.m_progressBar.TabIndex = 11;
+            this.m_lstStatus.HorizontalScrollbar = true;
+            this.m_lstStatus.Location = new Point(20, 210);
+            this.m_lstStatus.Name = "m_lstStatus";
+            this.m_lstStatus.Size = new Size(755, 390);
+            this.m_lstStatus.TabIndex = 12;
+            this.m_objWorker.DoWork += new DoWorkEventHandler(this.Worker_DoWork);
+            this.m_objWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(this.Worker_RunWorkerCompleted);
+            this.Controls.Add(this.m_lblSource);
+            this.Controls.Add(this.m_txtSource);
+            this.Controls.Add(this.m_btnFile);
+            this.Controls.Add(this.m_btnFolder);
+            this.Controls.Add(this.m_lblDestination);
+            this.Controls.Add(this.m_txtDestination);
+            this.Controls.Add(this.m_btnBrowse);
+            this.Controls.Add(this.m_lblSplitSize);
+            this.Controls.Add(this.m_numSplitSize);
+            this.Controls.Add(this.m_btnConvert);
+            this.Controls.Add(this.m_btnStop);
+            this.Controls.Add(this.m_progressBar);
+            this.Controls.Add(this.m_lstStatus);
             this.Dock = DockStyle.Fill;
-            m_txtSource = new TextBox { Location = new Point(180, 20), Width = 410 };
-            m_txtDestination = new TextBox { Location = new Point(180, 60), Width = 410 };
-            m_numSplitSize = new NumericUpDown { Location = new Point(180, 100), Width = 120, Maximum = decimal.MaxValue };
-            m_numSplitSize.Value = TORTEZA.PSTWriter.CommonMessageLiterals.PSTMaxFileSizeLimit / (1024 * 1024);
-            m_btnConvert = new Button { Text = "Convert", Location = new Point(180, 140), Width = 100 };
-            m_btnStop = new Button { Text = "Stop", Location = new Point(290, 140), Width = 100, Enabled = false };
-            m_progressBar = new ProgressBar { Location = new Point(20, 180), Width = 755, Height = 20 };
-            m_lstStatus = new ListBox { Location = new Point(20, 210), Width = 755, Height = 390, HorizontalScrollbar = true };
-            Button btnFile = new Button { Text = "File...", Location = new Point(600, 18), Width = 80 };
-            Button btnFolder = new Button { Text = "Folder...", Location = new Point(690, 18), Width = 85 };
-            Button btnBrowse = new Button { Text = "Browse...", Location = new Point(600, 58), Width = 80 };
-            this.Controls.AddRange(new Control[] {
-                new Label { Text = "DXL file or folder:", Location = new Point(20, 23), AutoSize = true },
-                new Label { Text = "PST to create:", Location = new Point(20, 63), AutoSize = true },
-                new Label { Text = "Split size (MB, 0: no split):", Location = new Point(20, 103), AutoSize = true },
-                m_txtSource, btnFile, btnFolder, m_txtDestination, btnBrowse, m_numSplitSize,
-                m_btnConvert, m_btnStop, m_progressBar, m_lstStatus });
+            this.Name = "Main_UI";
+            ((ISupportInitialize)(this.m_numSplitSize)).EndInit();
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
 
-            btnFile.Click += delegate
+        private void btnFile_Click(object sender, EventArgs e)
+        {
+            using (OpenFileDialog dlg = new OpenFileDialog())
             {
-                using (OpenFileDialog dlg = new OpenFileDialog { Filter = "DXL files (*.dxl)|*.dxl" })
-                    if (dlg.ShowDialog() == DialogResult.OK) m_txtSource.Text = dlg.FileName;
-            };
-            btnFolder.Click += delegate
-            {
-                using (FolderBrowserDialog dlg = new FolderBrowserDialog())
-                    if (dlg.ShowDialog() == DialogResult.OK) m_txtSource.Text = dlg.SelectedPath;
-            };
-            btnBrowse.Click += delegate
-            {
-                using (SaveFileDialog dlg = new SaveFileDialog { Filter = "Outlook PST (*.pst)|*.pst", DefaultExt = "pst" })
-                    if (dlg.ShowDialog() == DialogResult.OK) m_txtDestination.Text = dlg.FileName;
-            };
-            m_btnConvert.Click += btnConvert_Click;
-            m_btnStop.Click += delegate { if (m_objReader != null) m_objReader.StopProcess(); };
+                dlg.Filter = "DXL files (*.dxl)|*.dxl";
+                if (dlg.ShowDialog() == DialogResult.OK)
+                {
+                    m_txtSource.Text = dlg.FileName;
+                }
+            }
+        }
 
-            m_objWorker = new BackgroundWorker();
-            m_objWorker.DoWork += delegate { m_objReader.Scan(new ScanParams { m_objScanType = ScanType.ALL }); };
-            m_objWorker.RunWorkerCompleted += delegate { ConversionCompleted(); };
+        private void btnFolder_Click(object sender, EventArgs e)
+        {
+            using (FolderBrowserDialog dlg = new FolderBrowserDialog())
+            {
+                if (dlg.ShowDialog() == DialogResult.OK)
+                {
+                    m_txtSource.Text = dlg.SelectedPath;
+                }
+            }
+        }
+
+        private void btnBrowse_Click(object sender, EventArgs e)
+        {
+            using (SaveFileDialog dlg = new SaveFileDialog())
+            {
+                dlg.Filter = "Outlook PST (*.pst)|*.pst";
+                dlg.DefaultExt = "pst";
+                if (dlg.ShowDialog() == DialogResult.OK)
+                {
+                    m_txtDestination.Text = dlg.FileName;
+                }
+            }
+        }
+
+        private void btnStop_Click(object sender, EventArgs e)
+        {
+            if (m_objReader != null)
+            {
+                m_objReader.StopProcess();
+            }
+        }
+
+        private void Worker_DoWork(object sender, DoWorkEventArgs e)
+        {
+            ScanParams objScanParams = new ScanParams();
+            objScanParams.m_objScanType = ScanType.ALL;
+            m_objReader.Scan(objScanParams);
+        }
+
+        private void Worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            ConversionCompleted();
         }
         #endregion InitializeComponent
 
@@ -123,15 +251,18 @@ namespace RalteVik
             m_lstStatus.Items.Clear();
             m_progressBar.Value = 0;
 
-            m_objReader = new DXLFactory().CreateInstance(new CreateParam { m_strSourcePath = strSource, m_strDestinationPath = m_strAttachFolder }, Products.DXL_to_PST_Wizard);
+            CreateParam objCreateParam = new CreateParam();
+            objCreateParam.m_strSourcePath = strSource;
+            objCreateParam.m_strDestinationPath = m_strAttachFolder;
+            m_objReader = new DXLFactory().CreateInstance(objCreateParam, Products.DXL_to_PST_Wizard);
             m_objWriter = new ASPOSEWriter(Mode.Create, strPST, (long)m_numSplitSize.Value * 1024 * 1024);
-            m_objReader.eGetFolder += Reader_FolderFound;
-            m_objReader.eGetMail += delegate (GenericMessageItem p_objItem) { AddItem(((Mail)p_objItem).m_objMailID.m_objFolderID, p_objItem); };
-            m_objReader.eventCalendarFound += delegate (AppointmentItem p_objItem) { AddItem(p_objItem.Appointment_ID.m_objFolderID, p_objItem); };
-            m_objReader.eventTaskFound += delegate (TaskItem p_objItem) { AddItem(p_objItem.Task_ID.m_objFolderID, p_objItem); };
-            m_objReader.eGetPercentage += delegate (int p_iPercent) { BeginInvoke((MethodInvoker)delegate { m_progressBar.Value = Math.Min(100, Math.Max(0, p_iPercent)); }); };
-            m_objWriter.OnExportSuccess += delegate (ItemInfo p_objInfo) { ItemExported(p_objInfo, true); };
-            m_objWriter.OnExportFailure += delegate (ItemInfo p_objInfo) { ItemExported(p_objInfo, false); };
+            m_objReader.eGetFolder += new FolderFound(this.Reader_FolderFound);
+            m_objReader.eGetMail += new MailFound(this.Reader_MailFound);
+            m_objReader.eventCalendarFound += new CalendarFound(this.Reader_CalendarFound);
+            m_objReader.eventTaskFound += new TaskFound(this.Reader_TaskFound);
+            m_objReader.eGetPercentage += new UpdatePercentage(this.Reader_PercentageUpdated);
+            m_objWriter.OnExportSuccess += new PSTWriter.ExportStatus(this.Writer_ExportSuccess);
+            m_objWriter.OnExportFailure += new PSTWriter.ExportStatus(this.Writer_ExportFailure);
 
             m_btnConvert.Enabled = false;
             m_btnStop.Enabled = true;
@@ -155,26 +286,70 @@ namespace RalteVik
             m_objWriter.AddFolder(objPSTFolder);
         }
 
+        private void Reader_MailFound(GenericMessageItem p_objItem)
+        {
+            AddItem(((Mail)p_objItem).m_objMailID.m_objFolderID, p_objItem);
+        }
+
+        private void Reader_CalendarFound(AppointmentItem p_objItem)
+        {
+            AddItem(p_objItem.Appointment_ID.m_objFolderID, p_objItem);
+        }
+
+        private void Reader_TaskFound(TaskItem p_objItem)
+        {
+            AddItem(p_objItem.Task_ID.m_objFolderID, p_objItem);
+        }
+
+        private void Reader_PercentageUpdated(int p_iPercent)
+        {
+            BeginInvoke(new UpdatePercentage(this.ShowPercentage), p_iPercent);
+        }
+
+        private void ShowPercentage(int p_iPercent)
+        {
+            m_progressBar.Value = Math.Min(100, Math.Max(0, p_iPercent));
+        }
+
         private void AddItem(FolderID p_objFolderID, GenericMessageItem p_objItem)
         {
             Folder objFolder;
             if (p_objFolderID != null && m_dictFolders.TryGetValue(p_objFolderID.m_strFolderID, out objFolder))
             {
                 m_strCurrentSubject = p_objItem.Subject;
-                m_objWriter.AddItem(objFolder, new PSTWriter.CreateParams { TempStorageFolderPath = m_strAttachFolder, objGenericMsgItem = p_objItem });
+                PSTWriter.CreateParams objParams = new PSTWriter.CreateParams();
+                objParams.TempStorageFolderPath = m_strAttachFolder;
+                objParams.objGenericMsgItem = p_objItem;
+                m_objWriter.AddItem(objFolder, objParams);
             }
+        }
+
+        private void Writer_ExportSuccess(ItemInfo p_objInfo)
+        {
+            Invoke(new Action<ItemInfo, bool>(this.ItemExported), p_objInfo, true);
+        }
+
+        private void Writer_ExportFailure(ItemInfo p_objInfo)
+        {
+            Invoke(new Action<ItemInfo, bool>(this.ItemExported), p_objInfo, false);
         }
 
         private void ItemExported(ItemInfo p_objInfo, bool p_bExported)
         {
             string strSubject = string.IsNullOrEmpty(p_objInfo.Subject) ? m_strCurrentSubject : p_objInfo.Subject;
-            BeginInvoke((MethodInvoker)delegate
+            if (p_bExported)
             {
-                if (p_bExported) m_iExported++; else m_iFailed++;
-                if (!string.IsNullOrEmpty(p_objInfo.SavedFilePath) && !m_listPSTFiles.Contains(p_objInfo.SavedFilePath))
-                    m_listPSTFiles.Add(p_objInfo.SavedFilePath);
-                AddLine((p_bExported ? "Exported: " : "Failed: ") + strSubject + (p_bExported ? "" : " (" + p_objInfo.ErrorMsg + ")"));
-            });
+                m_iExported++;
+            }
+            else
+            {
+                m_iFailed++;
+            }
+            if (!string.IsNullOrEmpty(p_objInfo.SavedFilePath) && !m_listPSTFiles.Contains(p_objInfo.SavedFilePath))
+            {
+                m_listPSTFiles.Add(p_objInfo.SavedFilePath);
+            }
+            AddLine((p_bExported ? "Exported: " : "Failed: ") + strSubject + (p_bExported ? "" : " (" + p_objInfo.ErrorMsg + ")"));
         }
 
         private void AddLine(string p_strLine)

@@ -12,7 +12,9 @@ namespace PSTWriter
 
         public event ExportStatus OnExportSuccess;
         public event ExportStatus OnExportFailure;
-        // A handler answers whether the export goes on after the drive got full
+        /// <summary>
+        /// A handler answers whether the export goes on after the drive got full
+        /// </summary>
         public event ExportDriveFull OnExportDriveFull;
         #endregion Delegates and Events
 

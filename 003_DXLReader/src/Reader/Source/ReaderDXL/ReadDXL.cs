@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Xml;
 using TORTEZA.SysMessagingItems;
@@ -60,6 +61,7 @@ namespace ReaderDXL
       try
       {
         XmlDocument f_objDoc = new XmlDocument();
+        f_objDoc.PreserveWhitespace = true;
         f_objDoc.Load(p_dxlFilePath);
         m_objNsManager = new XmlNamespaceManager(f_objDoc.NameTable);
         m_objNsManager.AddNamespace("d", DXL_NAMESPACE);
@@ -227,11 +229,15 @@ namespace ReaderDXL
         return ItemText(p_objNote, "Body");
       List<BodyStructure> f_lstPieces = new List<BodyStructure>();
       ReadRichText(f_objRichText, f_lstPieces);
-      return string.Concat(f_lstPieces.ConvertAll(f_objPiece => f_objPiece.BodyValue));
+      StringBuilder f_objBody = new StringBuilder();
+      foreach (BodyStructure f_objPiece in f_lstPieces)
+        f_objBody.Append(f_objPiece.BodyValue);
+      return f_objBody.ToString();
     }
 
     /// <summary>
-    /// Collects the text, break and paragraph pieces below a rich-text node
+    /// Collects the text, break and paragraph pieces below a rich-text node; the spaces between runs are text,
+    /// the line breaks that lay out the file are not, and the code of buttons and hotspots is skipped as pictures are
     /// </summary>
     private void ReadRichText(XmlNode p_objNode, List<BodyStructure> p_lstPieces)
     {
@@ -240,10 +246,17 @@ namespace ReaderDXL
         string f_strValue = null;
         if (XmlNodeType.Text == f_objChild.NodeType || XmlNodeType.CDATA == f_objChild.NodeType)
           f_strValue = f_objChild.Value;
+        else if ((XmlNodeType.Whitespace == f_objChild.NodeType || XmlNodeType.SignificantWhitespace == f_objChild.NodeType) && ("par" == p_objNode.LocalName || "run" == p_objNode.LocalName))
+          f_strValue = f_objChild.Value;
         else if ("break" == f_objChild.LocalName)
           f_strValue = "\r\n";
         else if ("par" == f_objChild.LocalName)
-          f_strValue = p_lstPieces.Exists(f_objPiece => "par" == f_objPiece.BodyType) ? "\r\n" : string.Empty;
+        {
+          f_strValue = string.Empty;
+          foreach (BodyStructure f_objPrevious in p_lstPieces)
+            if ("par" == f_objPrevious.BodyType)
+              f_strValue = "\r\n";
+        }
         if (null != f_strValue)
         {
           BodyStructure f_objPiece = new BodyStructure();
@@ -253,7 +266,7 @@ namespace ReaderDXL
           f_objPiece.BodyValue = f_strValue;
           p_lstPieces.Add(f_objPiece);
         }
-        if ("picture" != f_objChild.LocalName)
+        if ("picture" != f_objChild.LocalName && "code" != f_objChild.LocalName)
           ReadRichText(f_objChild, p_lstPieces);
       }
     }
