@@ -169,7 +169,9 @@ namespace RalteVik
             this.ResumeLayout(false);
             this.PerformLayout();
         }
+        #endregion InitializeComponent
 
+        #region Event Handlers
         private void btnFile_Click(object sender, EventArgs e)
         {
             using (OpenFileDialog dlg = new OpenFileDialog())
@@ -225,7 +227,7 @@ namespace RalteVik
         {
             ConversionCompleted();
         }
-        #endregion InitializeComponent
+        #endregion Event Handlers
 
         #region Conversion
         internal void btnConvert_Click(object sender, EventArgs e)
