@@ -254,8 +254,13 @@ namespace ReaderDXL
         {
           f_strValue = string.Empty;
           foreach (BodyStructure f_objPrevious in p_lstPieces)
+          {
             if ("par" == f_objPrevious.BodyType)
+            {
               f_strValue = "\r\n";
+              break;
+            }
+          }
         }
         if (null != f_strValue)
         {
