@@ -21,7 +21,8 @@ namespace ConverterTests
 
     public void Dispose()
     {
-      Directory.Delete(m_root, true);
+      if (Directory.Exists(m_root))
+        Directory.Delete(m_root, true);
     }
 
     /// <summary>Writes a DXL file under the temp dir; wrap as a database when asked</summary>
@@ -200,15 +201,33 @@ namespace ConverterTests
       f_objRec.R.eGetMail += m => f_objRec.R.StopProcess();
       f_objRec.Scan();
       Assert.Single(f_objRec.Items);
+      // after Reset the same reader walks the source again, mailbox first
+      f_objRec.R.Reset();
+      f_objRec.Scan();
+      Assert.Equal(2, f_objRec.Boxes.Count);
+      Assert.Equal(2, f_objRec.Items.Count);
 
-      // a stopped reader raises nothing more until Reset (here on a single file: DXLManager keeps a folder walk's path table)
+      // a stopped reader raises nothing more until Reset
       Rec f_objOne = new Rec(Dxl("One.dxl", "Memo", T("Subject", "one")), Path.Combine(m_root, "Attach"));
       f_objOne.R.StopProcess();
       f_objOne.Scan();
-      Assert.DoesNotContain(f_objOne.Items, i => i.Subject == "one");
+      Assert.Empty(f_objOne.Items);
       f_objOne.R.Reset();
       f_objOne.Scan();
       Assert.Equal("one", f_objOne.Items.Last().Subject);
+    }
+
+    [Fact]
+    public void EmailItemKeepsDataAndNameOfItsAttachmentRows()
+    {
+      System.Data.DataTable f_objAttachments = new System.Data.DataTable();
+      f_objAttachments.Columns.Add("3701", typeof(byte[]));
+      f_objAttachments.Columns.Add("3707", typeof(string));
+      f_objAttachments.Rows.Add(new byte[] { 72, 105 }, "a.txt");
+      EmailItem.EmailItemE f_objItem = new EmailItem.EmailItemE(1, new System.Data.DataTable().NewRow(), f_objAttachments, null);
+      TORTEZA.SysMessagingItems.Attachment f_objAttach = (TORTEZA.SysMessagingItems.Attachment)Assert.Single(f_objItem.Attachments.Cast<object>());
+      Assert.Equal("a.txt", f_objAttach.FileName);
+      Assert.Equal(new byte[] { 72, 105 }, f_objAttach.AsArray);
     }
 
     [Fact]

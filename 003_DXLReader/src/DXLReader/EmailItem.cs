@@ -85,6 +85,19 @@ namespace ReaderDXL
 					foreach (System.Data.DataRow objDataRow in p_Attachments.Rows)
 					{
 						objAttachment = new TORTEZA.SysMessagingItems.Attachment();
+
+						if (objDataRow.Table.Columns.Contains("3701"))
+							if (objDataRow["3701"] != System.DBNull.Value)
+								objAttachment.AsArray = (byte[])objDataRow["3701"];
+
+						if (objDataRow.Table.Columns.Contains("3707"))
+							if (objDataRow["3707"] != System.DBNull.Value)
+								objAttachment.FileName = (string)objDataRow["3707"];
+
+						if (objDataRow.Table.Columns.Contains("3703"))
+							if (objDataRow["3703"] != System.DBNull.Value)
+								objAttachment.Extension = (string)objDataRow["3703"];
+
 						if (this.m_Attachments == null)
 							this.m_Attachments = new System.Collections.ArrayList();
 						// just append if it's an attachment we recognize
@@ -155,7 +168,7 @@ namespace ReaderDXL
 				{
 					const string HEADER_FOR_RTF = @"{\rtf1\ansi\mac\deff0\deftab720{\fonttbl;}" +
 						@"{\f0\fnil \froman \fswiss \fmodern \fscript \fdecor MS Sans SerifSymbol" +
-						@"ArialTimes New RomanCourier{\colortbl\red0\green0\blue0" + "\n\r" +
+						@"ArialTimes New RomanCourier{\colortbl\red0\green0\blue0" + "\r\n" +
 						@"\par \pard\plain\f0\fs20\b\i\u\tab\tx";
 					MemoryStream inBufferIO = new MemoryStream(p_InBufferArr);
 					BinaryReader inBufferBr = new BinaryReader(inBufferIO);

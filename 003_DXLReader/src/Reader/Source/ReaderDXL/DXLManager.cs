@@ -222,12 +222,14 @@ namespace ReaderDXL
           p_objNewAttach = (TORTEZA.SysMessagingItems.Attachment)p_oAttachment[nIndex];
           p_objNewAttach.Attachment_ID.m_objItemID = p_obGenID;
           p_objNewAttach.Attachment_ID.m_objItemType = p_objIPMType;
-          eGetAttachment(p_objNewAttach);
+          if (null != eGetAttachment)
+            eGetAttachment(p_objNewAttach);
           p_objNewAttach = null;
         }
       }
-      catch (Exception)
+      catch (Exception Ex)
       {
+        m_ObjLog.LogError(CLASS_NAME, "processAttachment", Ex);
       }
       finally
       {
@@ -330,7 +332,8 @@ namespace ReaderDXL
           }
 
           DXLtoMSG(S, null, null, calenderID, p_objCalendarID.m_objFolderID.m_strFolderID, out ObjGenericAppointmentItem);
-          ObjGenericAppointmentItem = asignItemId(ObjGenericAppointmentItem);
+          if (null != ObjGenericAppointmentItem)
+            ObjGenericAppointmentItem = asignItemId(ObjGenericAppointmentItem);
           ObjFolderEntry = null;
         }
       }
@@ -907,6 +910,11 @@ namespace ReaderDXL
         m_ScanProgress = true;
         m_ScamParams = p_objScanParams;
         f_objItem = null;
+        f_cnt = 1;
+        cnt = 1;
+        percent = 0;
+        FolderPathANDId.Clear();
+        string f_strSourcePath = p_FolderPath;
         attr = File.GetAttributes(p_FolderPath);
         try
         {
@@ -919,6 +927,7 @@ namespace ReaderDXL
         if (m_itemCount > 0)
           per = 100d / m_itemCount;
         GetFolderItems(p_FolderPath, true, parentTrack, out f_objItem);
+        p_FolderPath = f_strSourcePath;
         m_itemCount = 1;
         m_ScanProgress = false;
       }
@@ -989,7 +998,7 @@ namespace ReaderDXL
             else
               eventCalendarFound((AppointmentItem)f_objNewMsg);
           }
-          else
+          else if (!m_bStopProcess)
           {
             f_objEmptyMail = new Mail();
             f_objEmptyMail.m_objIPMClassType = IPMClassType.IPM_NOTE;

@@ -211,7 +211,7 @@ namespace ReaderDXL
         f_objAttach.Extension = Path.GetExtension(f_objAttach.FileName);
         f_objAttach.AsArray = Convert.FromBase64String(f_objFile.SelectSingleNode("d:filedata", m_objNsManager).InnerText);
         f_objAttach.Attachment_ID.m_strAttachmentID = p_strItemID + "-" + (f_lstAttachments.Count + 1);
-        f_objAttach.Attachment_Path = Path.Combine(m_strDestFolderPath, f_objAttach.Attachment_ID.m_strAttachmentID, f_objAttach.FileName);
+        f_objAttach.Attachment_Path = Path.Combine(m_strDestFolderPath, f_objAttach.Attachment_ID.m_strAttachmentID, Path.GetFileName(f_objAttach.FileName));
         Directory.CreateDirectory(Path.GetDirectoryName(f_objAttach.Attachment_Path));
         File.WriteAllBytes(f_objAttach.Attachment_Path, f_objAttach.AsArray);
         f_lstAttachments.Add(f_objAttach);
@@ -246,7 +246,7 @@ namespace ReaderDXL
         string f_strValue = null;
         if (XmlNodeType.Text == f_objChild.NodeType || XmlNodeType.CDATA == f_objChild.NodeType)
           f_strValue = f_objChild.Value;
-        else if ((XmlNodeType.Whitespace == f_objChild.NodeType || XmlNodeType.SignificantWhitespace == f_objChild.NodeType) && ("par" == p_objNode.LocalName || "run" == p_objNode.LocalName))
+        else if ((XmlNodeType.Whitespace == f_objChild.NodeType || XmlNodeType.SignificantWhitespace == f_objChild.NodeType) && ("par" == p_objNode.LocalName || "run" == p_objNode.LocalName) && -1 == f_objChild.Value.IndexOf('\n'))
           f_strValue = f_objChild.Value;
         else if ("break" == f_objChild.LocalName)
           f_strValue = "\r\n";
