@@ -225,6 +225,10 @@ namespace RalteVik
 
         private void Worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                AddLine("Error: " + e.Error.Message);
+            }
             ConversionCompleted();
         }
         #endregion Event Handlers
