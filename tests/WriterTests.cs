@@ -102,7 +102,11 @@ namespace ConverterTests
     public void Job2_MailFromFieldsLandsWithItsValues_InboxMapped()
     {
       ASPOSEWriter f_objWriter = Writer();
-      Assert.True(Add(f_objWriter, F(@"Mail\Work"), MailWithFile("Report", true)));
+      Mail f_objReport = MailWithFile("Report", true);
+      f_objReport.UnRead = true;
+      f_objReport.CreationTime = new DateTime(2019, 12, 31, 23, 0, 0);
+      f_objReport.Attachments.Add(new Attachment { FileName = "a.txt", Hidden = true, ContentID = "img1", Attachment_Path = ((Attachment)f_objReport.Attachments[0]).Attachment_Path });
+      Assert.True(Add(f_objWriter, F(@"Mail\Work"), f_objReport));
       Assert.True(Add(f_objWriter, F("($Inbox)"), new Mail { Subject = "In", SenderEmailAddress = "ann@x.com" }));
       Dictionary<string, string> f_dict = One(@"Mail\Work");
       Assert.Equal("Report", f_dict["Subject"]);
@@ -116,6 +120,9 @@ namespace ConverterTests
       Assert.Equal("Hello", f_dict["Body"]);
       Assert.Equal("a.txt", f_dict["Attachments[0].Name"]);
       Assert.Equal("SGk=", f_dict["Attachments[0].Data"]);
+      Assert.Equal("img1", f_dict["Attachments[1].ContentId"]);
+      Assert.Equal("0", f_dict["Flags"]);
+      Assert.Equal("2019-12-31T23:00:00", f_dict["Properties.PR_CREATION_TIME"]);
       Assert.Equal("In", One("Inbox")["Subject"]);
       Assert.Equal(2, m_lstOk.Count);
     }
@@ -142,9 +149,9 @@ namespace ConverterTests
     {
       ASPOSEWriter f_objWriter = Writer();
       DateTime f_dtStart = new DateTime(2020, 1, 2, 3, 4, 5), f_dtEnd = f_dtStart.AddHours(1);
-      Assert.True(Add(f_objWriter, F("Calender", FolderType.Appointment), new AppointmentItem { Subject = "Meet", Start = f_dtStart, End = f_dtEnd, Location = "Room 1", Organizer = "ann@x.com", To = "bob@x.com", CC = "cy@x.com", Body = "Agenda" }));
-      Assert.True(Add(f_objWriter, F("Tasks", FolderType.Task), new TaskItem { Subject = "Do", Body = "It", StartDate = f_dtStart, DueDate = f_dtEnd, DateCompleted = f_dtEnd, Status = MapiTaskStatus.Complete, SenderEmailAddress = "ann@x.com" }));
-      Assert.True(Add(f_objWriter, F("Contacts", FolderType.Contacts), new ContactItem { FullName = "Bob Lee", FirstName = "Bob", LastName = "Lee", Email1Address = "bob@x.com", MobileTelephoneNumber = "555 1", HomeTelephoneNumber = "555 2", HomeAddressStreet = "1 Main St", HomeAddressCity = "Town" }));
+      Assert.True(Add(f_objWriter, F("Calender", FolderType.Appointment), new AppointmentItem { Subject = "Meet", Start = f_dtStart, End = f_dtEnd, Location = "Room 1", Organizer = "ann@x.com", To = "bob@x.com", CC = "cy@x.com", Body = "Agenda", ReminderSet = true, ReminderTime = f_dtStart.AddMinutes(-15) }));
+      Assert.True(Add(f_objWriter, F("Tasks", FolderType.Task), new TaskItem { Subject = "Do", Body = "It", StartDate = f_dtStart, DueDate = f_dtEnd, DateCompleted = f_dtEnd, Status = MapiTaskStatus.Complete, SenderEmailAddress = "ann@x.com", RecurrenceType = 0, ObjectRecurrence = new RecurrenceInfo { DailyRecurrence = new Daily { Interval = 1, Occurrence = 5 } } }));
+      Assert.True(Add(f_objWriter, F("Contacts", FolderType.Contacts), new ContactItem { FullName = "Bob Lee", FirstName = "Bob", LastName = "Lee", Email1Address = "bob@x.com", MobileTelephoneNumber = "555 1", HomeTelephoneNumber = "555 2", HomeAddressStreet = "1 Main St", HomeAddressCity = "Town", Categories = "Friends;Work", FlagRequest = "Call" }));
       DistListItem f_objDL = new DistListItem { DLName = "Team" };
       f_objDL.Members.Add(new DistListEntry { Name = "Bob", EmailID = "bob@x.com", Type = "SMTP" });
       Assert.True(Add(f_objWriter, F("Contacts", FolderType.Contacts), f_objDL));
@@ -153,14 +160,17 @@ namespace ConverterTests
       Dictionary<string, string> f_dict = One("Calender");
       Assert.Equal(new[] { "Meet", "Room 1", "Agenda", "2020-01-02T03:04:05", "2020-01-02T04:04:05", "ann@x.com", "bob@x.com", "cy@x.com" },
         new[] { "Subject", "Location", "Body", "StartDate", "EndDate", "Attendees.AppointmentRecipients.ORIG", "Attendees.AppointmentRecipients.TO", "Attendees.AppointmentRecipients.CC" }.Select(k => f_dict[k]));
+      Assert.Equal("15", f_dict["ReminderDelta"]);
       f_dict = One("Tasks");
       Assert.Equal(new[] { "Do", "It", "2020-01-02T03:04:05", "2020-01-02T04:04:05", "2020-01-02T04:04:05", "Complete", "ann@x.com" },
         new[] { "Subject", "Body", "StartDate", "DueDate", "DateCompleted", "Status", "Users.Assigner.EmailAddress" }.Select(k => f_dict[k]));
+      Assert.Equal("EndAfterNOccurrences", f_dict["Recurrence.EndType"]);
       List<MessageInfo> f_lstContacts = Dir(m_strPst, "Contacts").GetContents();
       Assert.Equal(new[] { "IPM.Contact", "IPM.DistList" }, f_lstContacts.Select(i => i.MessageClass));
       f_dict = f_lstContacts[0].Values;
       Assert.Equal(new[] { "Bob Lee", "Bob", "Lee", "bob@x.com", "555 1", "555 2", "1 Main St", "Town" },
         new[] { "NameInfo.DisplayName", "NameInfo.GivenName", "NameInfo.Surname", "ElectronicAddresses.Email1.EmailAddress", "Telephones.MobileTelephoneNumber", "Telephones.HomeTelephoneNumber", "PhysicalAddresses.HomeAddress.Street", "PhysicalAddresses.HomeAddress.City" }.Select(k => f_dict[k]));
+      Assert.Equal(new[] { "Friends; Work", "Call" }, new[] { "Categories", "FollowUp.FlagRequest" }.Select(k => f_dict[k]));
       f_dict = f_lstContacts[1].Values;
       Assert.Equal(new[] { "Team", "Bob", "bob@x.com" }, new[] { "DisplayName", "Members[0].DisplayName", "Members[0].EmailAddress" }.Select(k => f_dict[k]));
       f_dict = One("Notes");

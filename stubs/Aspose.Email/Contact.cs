@@ -13,7 +13,7 @@ namespace Aspose.Email.Outlook
 
     public enum MapiContactPhotoImageFormat { JPEG, GIF, WMF, MCPPF_BMP, MCPPF_PCX }
 
-    public enum ContactSaveFormat { VCard }
+    public enum ContactSaveFormat { VCard, Msg }
 
     public class MapiContactNamePropertySet
     {
@@ -101,6 +101,7 @@ namespace Aspose.Email.Outlook
         public MapiContactPhoto Photo;
         public string[] Categories;
         public MapiAttachmentCollection Attachments = new MapiAttachmentCollection();
+        internal FollowUpOptions FollowUp;
         #endregion Fields
 
         public MapiContact()
@@ -163,8 +164,15 @@ namespace Aspose.Email.Outlook
             return new[] { "ADR", p_strType, p + "PostOfficeBox;;" + p + "Street;" + p + "City;" + p + "StateOrProvince;" + p + "PostalCode;" + p + "Country" };
         }
 
+        // Msg: the stand-in's own message form (Store.cs); VCard: a vCard 3.0
         public void Save(Stream p_objStream, ContactSaveFormat p_format)
         {
+            if (p_format == ContactSaveFormat.Msg)
+            {
+                byte[] arrMsg = Encoding.UTF8.GetBytes(ItemText.ToText(this));
+                p_objStream.Write(arrMsg, 0, arrMsg.Length);
+                return;
+            }
             StringBuilder sb = new StringBuilder("BEGIN:VCARD\r\nVERSION:3.0\r\n");
             foreach (string[] arrMap in s_vCardMap)
             {

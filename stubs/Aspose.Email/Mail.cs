@@ -66,7 +66,7 @@ namespace Aspose.Email.Mail
     #endregion Addresses
 
     #region Attachments and views
-    // Content held in a stream; disposing closes the stream, the bytes stay readable (MemoryStream.ToArray)
+    // Content held in a stream; disposing closes the stream and the content can no longer be read
     public abstract class AttachmentBase : IDisposable
     {
         internal string Name;
@@ -78,7 +78,14 @@ namespace Aspose.Email.Mail
             Name = p_strName;
         }
 
-        internal byte[] Data { get { return m_objContent.ToArray(); } }
+        internal byte[] Data
+        {
+            get
+            {
+                if (!m_objContent.CanRead) throw new ObjectDisposedException(Name, "The content of a disposed attachment or view can no longer be read.");
+                return m_objContent.ToArray();
+            }
+        }
 
         public void Dispose()
         {

@@ -50,11 +50,12 @@ namespace Aspose.Email.Outlook
             if (null == Values && null == Data) Data = Encoding.Unicode.GetBytes(ItemText.Format(p_objValue));
         }
 
-        // Readable value: 32-bit numbers as numbers, UTF-16 text as text, other bytes in the code page
+        // Readable value: 32-bit numbers as numbers, file times as local dates, UTF-16 text as text, other bytes in the code page
         internal string ToText(int p_iCodePage)
         {
             if (null != Values) return string.Join("; ", Values);
             long lType = Tag & 0xFFFF;
+            if (lType == 0x0040 && Data.Length == 8) return ItemText.Format(DateTime.FromFileTime(BitConverter.ToInt64(Data, 0)));
             if ((lType == 0x0003 || lType == 0x000B) && Data.Length == 4) return BitConverter.ToInt32(Data, 0).ToString();
             int iZeros = 0;
             for (int i = 1; i < Data.Length; i += 2) if (Data[i] == 0) iZeros++;
@@ -241,8 +242,11 @@ namespace Aspose.Email.Outlook
             File.WriteAllText(p_strPath, ItemText.ToText((object)Item ?? this));
         }
 
+        // A contact keeps the follow-up options set on its message
         public IMapiMessageItem ToMapiMessageItem()
         {
+            MapiContact objContact = Item as MapiContact;
+            if (null != objContact) objContact.FollowUp = FollowUp;
             return Item;
         }
         #endregion Conversion

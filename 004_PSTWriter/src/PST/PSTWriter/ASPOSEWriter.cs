@@ -88,6 +88,7 @@ namespace PSTWriter
                         strFileName = p_filePath.Substring(0, p_filePath.LastIndexOf('.')) + " (" + iPSTExtNameInc++ + ").pst";
                     }
 
+                    if (m_ObjPersonalStorage != null) m_ObjPersonalStorage.Dispose();
                     m_ObjPersonalStorage = PersonalStorage.Create(strFileName, FileFormatVersion.Unicode);
                     bRetVal = true;
                     m_pstFileName = strFileName;
@@ -728,7 +729,7 @@ namespace PSTWriter
                                 {
                                     m_objLogFile.LogError(CLASS_NAME, METHOD_NAME, "Error while loading file in mapimessage due to outOfMemoryException.");
                                     GC.Collect();
-                                    objMailMessage = MailMessage.Load(strEmlFile, new EmlLoadOptions());
+                                    objMailMessage = MailMessage.Load(strEmlFile, new EmlxLoadOptions());
                                 }
                             }
                             if (Path.GetExtension(strEmlFile).ToLower() == ".msg")
@@ -927,6 +928,7 @@ namespace PSTWriter
                                         {
                                             objAttachment = new Aspose.Email.Mail.Attachment(current.Attachment_Path);
                                             objMailMessage.AddAttachment(objAttachment);
+                                            objAttachment = null;
                                         }
                                     }
                                     catch (Exception exp1)
@@ -971,7 +973,7 @@ namespace PSTWriter
                         #region UnRead
                         try
                         {
-                            if (p_sysEmail.UnRead) objMapiMessage.SetMessageFlags(~MapiMessageFlags.MSGFLAG_READ);
+                            if (p_sysEmail.UnRead) objMapiMessage.SetMessageFlags(objMapiMessage.Flags & ~MapiMessageFlags.MSGFLAG_READ);
                         }
                         catch(Exception exce)
                         {
@@ -1481,7 +1483,7 @@ namespace PSTWriter
                 {
                     if (p_sysEmail.CreationTime != DateTime.MinValue && p_sysEmail.CreationTime != DateTime.MaxValue) //CreationTime
                     {
-                        oProperty = new MapiProperty(MapiPropertyTag.PR_CREATION_TIME, Encoding.Unicode.GetBytes(p_sysEmail.CreationTime.ToString()));
+                        oProperty = new MapiProperty(MapiPropertyTag.PR_CREATION_TIME, BitConverter.GetBytes(p_sysEmail.CreationTime.ToFileTimeUtc()));
                         p_Messageobj.SetProperty(oProperty);
                         oProperty = null;
                     }
@@ -1494,7 +1496,7 @@ namespace PSTWriter
                 {
                     if (p_sysEmail.DeferredDeliveryTime != DateTime.MinValue && p_sysEmail.DeferredDeliveryTime != DateTime.MaxValue) //DeferredDeliveryTime
                     {
-                        oProperty = new MapiProperty(MapiPropertyTag.PR_DEFERRED_DELIVERY_TIME, Encoding.Unicode.GetBytes(p_sysEmail.DeferredDeliveryTime.ToString()));
+                        oProperty = new MapiProperty(MapiPropertyTag.PR_DEFERRED_DELIVERY_TIME, BitConverter.GetBytes(p_sysEmail.DeferredDeliveryTime.ToFileTimeUtc()));
                         p_Messageobj.SetProperty(oProperty);
                         oProperty = null;
                     }
@@ -1516,7 +1518,7 @@ namespace PSTWriter
                 {
                     if (p_sysEmail.ExpiryTime != DateTime.MinValue && p_sysEmail.ExpiryTime != DateTime.MaxValue) //ExpiryTime
                     {
-                        oProperty = new MapiProperty(MapiPropertyTag.PR_EXPIRY_TIME, Encoding.Unicode.GetBytes(p_sysEmail.ExpiryTime.ToString()));
+                        oProperty = new MapiProperty(MapiPropertyTag.PR_EXPIRY_TIME, BitConverter.GetBytes(p_sysEmail.ExpiryTime.ToFileTimeUtc()));
                         p_Messageobj.SetProperty(oProperty);
                         oProperty = null;
                     }
@@ -1581,7 +1583,7 @@ namespace PSTWriter
                 {
                     if (p_sysEmail.LastModificationTime != DateTime.MinValue && p_sysEmail.LastModificationTime != DateTime.MaxValue) //LastModifiedTime
                     {
-                        oProperty = new MapiProperty(MapiPropertyTag.PR_LAST_MODIFICATION_TIME, Encoding.Unicode.GetBytes(p_sysEmail.LastModificationTime.ToString()));
+                        oProperty = new MapiProperty(MapiPropertyTag.PR_LAST_MODIFICATION_TIME, BitConverter.GetBytes(p_sysEmail.LastModificationTime.ToFileTimeUtc()));
                         p_Messageobj.SetProperty(oProperty);
                         oProperty = null;
                     }
@@ -1717,7 +1719,7 @@ namespace PSTWriter
                 {
                     if (p_sysEmail.ReceivedDateTime != DateTime.MinValue && p_sysEmail.ReceivedDateTime != DateTime.MaxValue) //ReceivedByDateTime
                     {
-                        oProperty = new MapiProperty(0x0E060040, Encoding.Unicode.GetBytes(p_sysEmail.ReceivedDateTime.ToString()));
+                        oProperty = new MapiProperty(0x0E060040, BitConverter.GetBytes(p_sysEmail.ReceivedDateTime.ToFileTimeUtc()));
                         p_Messageobj.SetProperty(oProperty);
                         oProperty = null;
                     }
@@ -1742,6 +1744,7 @@ namespace PSTWriter
                 objLinkresource = new LinkedResource(f_objAttach.Attachment_Path);
                 objLinkresource.ContentId = f_objAttach.ContentID;
                 f_ObjMailMessage.LinkedResources.Add(objLinkresource);
+                objLinkresource = null;
             }
             catch (Exception exception)
             {
@@ -1854,7 +1857,9 @@ namespace PSTWriter
                 plainView = AlternateView.CreateAlternateViewFromString(p_ObjMailMessage.Body, null, "text/plain");
                 htmlView = AlternateView.CreateAlternateViewFromString(p_ObjMailMessage.Body, null, "text/html");
                 p_ObjMailMessage.AlternateViews.Add(plainView);
+                plainView = null;
                 p_ObjMailMessage.AlternateViews.Add(htmlView);
+                htmlView = null;
             }
             catch (Exception exception)
             {
@@ -2438,7 +2443,8 @@ namespace PSTWriter
                         {
                             objAppointment.IsAllDay = p_AppointmentObj.AllDayEvent;
                             objAppointment.ReminderSet = p_AppointmentObj.ReminderSet;
-                            objAppointment.ReminderDelta = p_AppointmentObj.ReminderTime.Day * 60;
+                            if (p_AppointmentObj.ReminderTime != DateTime.MinValue && p_AppointmentObj.ReminderTime != DateTime.MaxValue)
+                                objAppointment.ReminderDelta = (int)(p_AppointmentObj.Start - p_AppointmentObj.ReminderTime).TotalMinutes;
                         }
                         catch (Exception)
                         {
@@ -2860,11 +2866,27 @@ namespace PSTWriter
                 f_objWeekly.EndDate = p_TaskObj.ObjectRecurrence.RecurrenceEndDate;
                 f_objWeekly.Period = (uint)(oObjWeekly.Interval);
                 f_objWeekly.OccurrenceCount = (uint)(oObjWeekly.Occurrence);
-                f_objWeekly.WeekStartDay = (DayOfWeek)(p_TaskObj.ObjectRecurrence.RecurrenceStartDate.Day);
+                f_objWeekly.WeekStartDay = p_TaskObj.ObjectRecurrence.RecurrenceStartDate.DayOfWeek;
             }
             catch (Exception)
             {
             }
+        }
+
+        /// <summary>
+        /// How a task's recurrence ends: after its occurrences, at its end date, or never
+        /// </summary>
+        private static MapiCalendarRecurrenceEndType GetRecurrenceEndType(TORTEZA.SysMessagingItems.TaskItem p_TaskObj)
+        {
+            TORTEZA.SysMessagingItems.RecurrenceInfo oObjRecurrence = p_TaskObj.ObjectRecurrence;
+            if (null == oObjRecurrence)
+                return MapiCalendarRecurrenceEndType.NeverEnd;
+            int iOccurrence = 0 == p_TaskObj.RecurrenceType ? oObjRecurrence.DailyRecurrence.Occurrence : 1 == p_TaskObj.RecurrenceType ? oObjRecurrence.WeeklyRecurrence.Occurrence : oObjRecurrence.MonthlyRecurrence.Occurrence;
+            if (iOccurrence > 0)
+                return MapiCalendarRecurrenceEndType.EndAfterNOccurrences;
+            if (oObjRecurrence.RecurrenceEndDate != DateTime.MinValue && oObjRecurrence.RecurrenceEndDate != DateTime.MaxValue)
+                return MapiCalendarRecurrenceEndType.EndAfterDate;
+            return MapiCalendarRecurrenceEndType.NeverEnd;
         }
 
         private static void AssignDailyRec(TORTEZA.SysMessagingItems.AppointmentItem p_AppointmentObj, ref Aspose.Email.Mail.Appointment p_objAppointment)
@@ -3230,7 +3252,7 @@ namespace PSTWriter
                         {
                             objContact.ElectronicAddresses.Email1.DisplayName = p_ContactItemObj.Email1DisplayName;
                             objContact.ElectronicAddresses.DefaultEmailAddress.DisplayName = p_ContactItemObj.Email1DisplayName;
-                            objContact.ElectronicAddresses.DefaultEmailAddress.OriginalDisplayName = p_ContactItemObj.Email2DisplayName;
+                            objContact.ElectronicAddresses.DefaultEmailAddress.OriginalDisplayName = p_ContactItemObj.Email1DisplayName;
                         }
                         if (!string.IsNullOrEmpty(p_ContactItemObj.Email2Address))
                             objContact.ElectronicAddresses.Email2.EmailAddress = p_ContactItemObj.Email2Address;
@@ -3364,10 +3386,6 @@ namespace PSTWriter
 
                     try
                     {
-                        MemoryStream wc = new MemoryStream();
-                        objContact.Save(wc, Aspose.Email.Outlook.ContactSaveFormat.VCard);
-                        wc.Position = 0;
-                        MapiMessage message = MapiMessage.FromStream(wc);
                         FollowUpOptions options = new FollowUpOptions(
                                                                        p_ContactItemObj.FlagRequest, p_ContactItemObj.CreationTime,
                                                                        p_ContactItemObj.FlagDueBy, p_ContactItemObj.ReminderTime);
@@ -3390,6 +3408,10 @@ namespace PSTWriter
                         }
                         #endregion
 
+                        MemoryStream wc = new MemoryStream();
+                        objContact.Save(wc, Aspose.Email.Outlook.ContactSaveFormat.Msg);
+                        wc.Position = 0;
+                        MapiMessage message = MapiMessage.FromStream(wc);
                         FollowUpManager.SetOptions(message, options);
                         message.Save("MapiContactWithOptions.msg");
                         objContact = (MapiContact)message.ToMapiMessageItem();
@@ -3478,19 +3500,19 @@ namespace PSTWriter
                             case 0:
                                 objCalendarRecurrencePattern = new Aspose.Email.Outlook.MapiCalendarDailyRecurrencePattern();
                                 objCalendarRecurrencePattern.CalendarType = Aspose.Email.Outlook.MapiCalendarRecurrenceCalendarType.Default;
-                                objCalendarRecurrencePattern.EndType = (MapiCalendarRecurrenceEndType)p_objTaskItem.RecurrenceType;
+                                objCalendarRecurrencePattern.EndType = GetRecurrenceEndType(p_objTaskItem);
                                 objCalendarRecurrencePattern.PatternType = Aspose.Email.Outlook.MapiCalendarRecurrencePatternType.Day;
                                 break;
                             case 2:
                                 objCalendarRecurrencePattern = new Aspose.Email.Outlook.MapiCalendarMonthlyRecurrencePattern();
                                 objCalendarRecurrencePattern.CalendarType = Aspose.Email.Outlook.MapiCalendarRecurrenceCalendarType.Default;
-                                objCalendarRecurrencePattern.EndType = (MapiCalendarRecurrenceEndType)p_objTaskItem.RecurrenceType;
+                                objCalendarRecurrencePattern.EndType = GetRecurrenceEndType(p_objTaskItem);
                                 objCalendarRecurrencePattern.PatternType = Aspose.Email.Outlook.MapiCalendarRecurrencePatternType.Month;
                                 break;
                             case 1:
                                 Aspose.Email.Outlook.MapiCalendarWeeklyRecurrencePattern objCalendarWeeklyRecurrencePattern = new Aspose.Email.Outlook.MapiCalendarWeeklyRecurrencePattern();
                                 objCalendarWeeklyRecurrencePattern.CalendarType = Aspose.Email.Outlook.MapiCalendarRecurrenceCalendarType.Default;
-                                objCalendarWeeklyRecurrencePattern.EndType = (MapiCalendarRecurrenceEndType)p_objTaskItem.RecurrenceType;
+                                objCalendarWeeklyRecurrencePattern.EndType = GetRecurrenceEndType(p_objTaskItem);
                                 objCalendarWeeklyRecurrencePattern.PatternType = MapiCalendarRecurrencePatternType.Week;
                                 AssignWeeklyRec_task(p_objTaskItem, ref objCalendarWeeklyRecurrencePattern);
                                 objCalendarRecurrencePattern=objCalendarWeeklyRecurrencePattern;
