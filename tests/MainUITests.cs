@@ -12,7 +12,7 @@ using Xunit;
 namespace ConverterTests
 {
     /// <summary>
-    /// The wizard (issue 4): its settings and one conversion driven through Main_UI's Convert handler
+    /// The wizard: its settings and one conversion driven through Main_UI's Convert handler
     /// </summary>
     public class MainUITests
     {

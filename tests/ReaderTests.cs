@@ -13,7 +13,7 @@ using Xunit;
 namespace ConverterTests
 {
   /// <summary>
-  /// The DXL reader's jobs (issue 3), each through DXLFactory.CreateInstance on DXL files made in a temp dir
+  /// The DXL reader's jobs, each through DXLFactory.CreateInstance on DXL files made in a temp dir
   /// </summary>
   public class ReaderTests : IDisposable
   {

@@ -14,7 +14,7 @@ using Xunit;
 namespace ConverterTests
 {
   /// <summary>
-  /// The PST writer's jobs (issue 2), each through ASPOSEWriter and read back with PersonalStorage.FromFile
+  /// The PST writer's jobs, each through ASPOSEWriter and read back with PersonalStorage.FromFile
   /// (one collection for all writer tests: Release clears the writer's static logger)
   /// </summary>
   public class WriterTests : IDisposable
@@ -85,7 +85,7 @@ namespace ConverterTests
     }
 
     [Fact]
-    public void Job1_AddFolderCreatesPathWithClass_PredefinedFoldersExist()
+    public void AddFolderCreatesPathWithClass_PredefinedFoldersExist()
     {
       ASPOSEWriter f_objWriter = Writer();
       Assert.True(f_objWriter.AddFolder(F(@"Mail\2020\Meetings", FolderType.Appointment)));
@@ -99,7 +99,7 @@ namespace ConverterTests
     }
 
     [Fact]
-    public void Job2_MailFromFieldsLandsWithItsValues_InboxMapped()
+    public void MailFromFieldsLandsWithItsValues_InboxMapped()
     {
       ASPOSEWriter f_objWriter = Writer();
       Mail f_objReport = MailWithFile("Report", true);
@@ -128,7 +128,7 @@ namespace ConverterTests
     }
 
     [Fact]
-    public void Job3_MailFromEmlLandsWithEmlValues()
+    public void MailFromEmlLandsWithEmlValues()
     {
       ASPOSEWriter f_objWriter = Writer();
       string f_strEml = Path.Combine(m_root, "m.eml");
@@ -145,7 +145,7 @@ namespace ConverterTests
     }
 
     [Fact]
-    public void Job4_OutlookItemsLandWithTheirValues()
+    public void OutlookItemsLandWithTheirValues()
     {
       ASPOSEWriter f_objWriter = Writer();
       DateTime f_dtStart = new DateTime(2020, 1, 2, 3, 4, 5), f_dtEnd = f_dtStart.AddHours(1);
@@ -191,7 +191,7 @@ namespace ConverterTests
     }
 
     [Fact]
-    public void Job5_AddFolderItemsAddsEveryItemWithOneEventEach()
+    public void AddFolderItemsAddsEveryItemWithOneEventEach()
     {
       ASPOSEWriter f_objWriter = Writer();
       Folder f_objFolder = F(@"Mail\Batch");
@@ -204,7 +204,7 @@ namespace ConverterTests
     }
 
     [Fact]
-    public void Job6_SplitsIntoNumberedFilesPastMaxSize()
+    public void SplitsIntoNumberedFilesPastMaxSize()
     {
       ASPOSEWriter f_objWriter = Writer(3000);
       for (int i = 0; i < 12; i++) Assert.True(Add(f_objWriter, F("Mail"), new Mail { Subject = "m" + i, Body = new string('x', 400) }));
@@ -215,7 +215,7 @@ namespace ConverterTests
     }
 
     [Fact]
-    public void Job7_FailedItemRaisesFailureAndWriterGoesOn_MissingAttachmentSkipped()
+    public void FailedItemRaisesFailureAndWriterGoesOn_MissingAttachmentSkipped()
     {
       ASPOSEWriter f_objWriter = Writer();
       Assert.False(Add(f_objWriter, F("Contacts", FolderType.Contacts), new DistListItem()));
@@ -231,7 +231,7 @@ namespace ConverterTests
     }
 
     [Fact]
-    public void Job8_ReleaseClosesStoreAndDeletesAttach()
+    public void ReleaseClosesStoreAndDeletesAttach()
     {
       ASPOSEWriter f_objWriter = Writer();
       Assert.True(Add(f_objWriter, F("Mail"), MailWithFile("Kept", true)));
