@@ -15,7 +15,7 @@ namespace ReaderDXL
   {
     #region Class Members
 
-    private ScanParams m_ScamParams = null;
+    private ScanParams m_ScanParams = null;
     internal const short NODE_PAGE_SIZE = 512;
     internal const short NODE_PAGE_SIZE_2013 = 4096;
     internal bool m_ScanProgress = false;
@@ -58,14 +58,14 @@ namespace ReaderDXL
     public int f_cnt = 1;
     public int cnt = 1;
     private double percent = 0;
-    private double per;
+    private double percentPerFolder;
     public string globalparent = null;
     public string m_FolderKey = null;
     public bool flag = true;
     public string parentTrack = null;
     public string f_parentTrack = null;
-    public static int m_itemCount = 1;
-    public Folder f_objFolder = null;
+    public static int m_folderCount = 1;
+    public Folder m_objFolder = null;
     public string m_strMailBoxID = null;
 
     #endregion
@@ -77,7 +77,7 @@ namespace ReaderDXL
     /// <summary>
     /// Converts a DXL file into a messaging item
     /// </summary>
-    public abstract void DXLtoMSG(string p_dxlFilePath, string p_destPath, Folder F_ObjFolder, string f_MailID, string FolderID, out GenericMessageItem pObject);
+    public abstract void DXLtoMSG(string p_dxlFilePath, string p_destPath, Folder p_objFolder, string p_strMailID, string p_strFolderID, out GenericMessageItem p_objItem);
 
     #region Private Methods
 
@@ -149,19 +149,19 @@ namespace ReaderDXL
     /// <summary>
     /// Raise eFolderItemsCompletion event
     /// </summary>
-    /// <param name="f_objFolder">Folder id</param>
+    /// <param name="p_objFolderID">Folder id</param>
     /// <param name="p_iMailCount">Number of items found in the folder</param>
-    protected void raiseFolderCompletionEvent(FolderID f_objFolder, int p_iMailCount)
+    protected void raiseFolderCompletionEvent(FolderID p_objFolderID, int p_iMailCount)
     {
       try
       {
-        if (eFolderItemsCompletion != null && null != f_objFolder)
+        if (eFolderItemsCompletion != null && null != p_objFolderID)
         {
-          ClsFolderCompletion p_oFolderItemCompletion = new ClsFolderCompletion();
-          p_oFolderItemCompletion.m_objFolderID = f_objFolder;
-          p_oFolderItemCompletion.m_uiFolderItemsCnt = (uint)p_iMailCount;
+          ClsFolderCompletion f_objFolderCompletion = new ClsFolderCompletion();
+          f_objFolderCompletion.m_objFolderID = p_objFolderID;
+          f_objFolderCompletion.m_uiFolderItemsCnt = (uint)p_iMailCount;
 
-          eFolderItemsCompletion(p_oFolderItemCompletion);
+          eFolderItemsCompletion(f_objFolderCompletion);
         }
       }
       catch (Exception ex)
@@ -176,9 +176,7 @@ namespace ReaderDXL
     /// <param name="p_objFolder">Folder for which event has to be raised</param>
     protected void raiseFolderFoundEvent(Folder p_objFolder)
     {
-      Folder p_FolderObject = null;
-      p_FolderObject = p_objFolder;
-      eGetFolder(p_FolderObject);
+      eGetFolder(p_objFolder);
     }
 
     /// <summary>
@@ -211,66 +209,58 @@ namespace ReaderDXL
     /// <param name="p_sFolderId">Folder Id</param>
     internal void processAttachment(string p_strMailId, ArrayList p_oAttachment, string p_sFolderId, IPMClassType p_objIPMType, GenericItemID p_obGenID)
     {
-      TORTEZA.SysMessagingItems.Attachment p_objNewAttach = null;
-
-      string S = string.Empty;
+      TORTEZA.SysMessagingItems.Attachment f_objNewAttach = null;
 
       try
       {
         for (int nIndex = 0; nIndex < p_oAttachment.Count; nIndex++)
         {
-          p_objNewAttach = (TORTEZA.SysMessagingItems.Attachment)p_oAttachment[nIndex];
-          p_objNewAttach.Attachment_ID.m_objItemID = p_obGenID;
-          p_objNewAttach.Attachment_ID.m_objItemType = p_objIPMType;
+          f_objNewAttach = (TORTEZA.SysMessagingItems.Attachment)p_oAttachment[nIndex];
+          f_objNewAttach.Attachment_ID.m_objItemID = p_obGenID;
+          f_objNewAttach.Attachment_ID.m_objItemType = p_objIPMType;
           if (null != eGetAttachment)
-            eGetAttachment(p_objNewAttach);
-          p_objNewAttach = null;
+            eGetAttachment(f_objNewAttach);
+          f_objNewAttach = null;
         }
       }
       catch (Exception Ex)
       {
         m_ObjLog.LogError(CLASS_NAME, "processAttachment", Ex);
       }
-      finally
-      {
-        S = null;
-      }
     }
 
-    internal bool RaiseCalenderFoundEvent(AppointmentItem f_objAppointment, Folder F_ObjFolder, Guid CalenderID)
+    internal bool RaiseCalenderFoundEvent(AppointmentItem p_objAppointment, Folder p_objFolder, Guid p_objCalenderID)
     {
-      bool flag = false;
-      f_objAppointment.Appointment_ID = new AppointmentID(this.m_strReaderID, m_objMailbox.m_objMailboxID.m_strMailboxID.ToString(), F_ObjFolder.m_objFolderID.m_strFolderID.ToString(), CalenderID.ToString());
-      TORTEZA.SysMessagingItems.Attachment f_objToAssign = new TORTEZA.SysMessagingItems.Attachment();
+      p_objAppointment.Appointment_ID = new AppointmentID(this.m_strReaderID, m_objMailbox.m_objMailboxID.m_strMailboxID.ToString(), p_objFolder.m_objFolderID.m_strFolderID.ToString(), p_objCalenderID.ToString());
+      TORTEZA.SysMessagingItems.Attachment f_objToAssign;
 
-      f_objAppointment.Appointment_ID.m_objFolderID.m_FolderType = (int)F_ObjFolder.m_FolderType;
+      p_objAppointment.Appointment_ID.m_objFolderID.m_FolderType = (int)p_objFolder.m_FolderType;
 
-      for (int i = 0; i < f_objAppointment.Attachments.Count; i++)
+      for (int i = 0; i < p_objAppointment.Attachments.Count; i++)
       {
-        f_objToAssign = (TORTEZA.SysMessagingItems.Attachment)f_objAppointment.Attachments[i];
+        f_objToAssign = (TORTEZA.SysMessagingItems.Attachment)p_objAppointment.Attachments[i];
 
-        f_objToAssign.Attachment_ID.m_objItemID = f_objAppointment.Appointment_ID;
+        f_objToAssign.Attachment_ID.m_objItemID = p_objAppointment.Appointment_ID;
         f_objToAssign.Attachment_ID.m_objItemID.m_strUniqueGenericID = "appointment";
-        f_objAppointment.Attachments[i] = f_objToAssign;
+        p_objAppointment.Attachments[i] = f_objToAssign;
       }
 
-      f_objAppointment.FolderPath = F_ObjFolder.m_folderPath;
-      f_objAppointment.Appointment_ID.strCalendarID = CalenderID.ToString();
-      eventCalendarFound(f_objAppointment);
-      f_objAppointment = null;
-      flag = true;
-      return flag;
+      p_objAppointment.FolderPath = p_objFolder.m_folderPath;
+      p_objAppointment.Appointment_ID.strCalendarID = p_objCalenderID.ToString();
+      eventCalendarFound(p_objAppointment);
+      p_objAppointment = null;
+      return true;
     }
 
-    internal bool raiseMailFoundEvent(TORTEZA.SysMessagingItems.Mail p_ObjMail, string f_FolderID, TORTEZA.SysMessagingItems.Folder F_ObjFolder, string p_strMailID)
+    internal bool raiseMailFoundEvent(TORTEZA.SysMessagingItems.Mail p_ObjMail, string p_strFolderID, TORTEZA.SysMessagingItems.Folder p_objFolder, string p_strMailID)
     {
       bool flag = false;
       FolderEntry ObjFolderEntry = null;
 
       try
       {
-        p_ObjMail.m_objMail_ID = new MailID(this.m_strReaderID, m_objMailbox.m_objMailboxID.m_strMailboxID.ToString(), f_FolderID.ToString(), p_strMailID.ToString(), f_objFolder.m_FolderType);
-        TORTEZA.SysMessagingItems.Attachment f_objToAssign = new TORTEZA.SysMessagingItems.Attachment();
+        p_ObjMail.m_objMail_ID = new MailID(this.m_strReaderID, m_objMailbox.m_objMailboxID.m_strMailboxID.ToString(), p_strFolderID.ToString(), p_strMailID.ToString(), m_objFolder.m_FolderType);
+        TORTEZA.SysMessagingItems.Attachment f_objToAssign;
 
         for (int i = 0; i < p_ObjMail.Attachments.Count; i++)
         {
@@ -311,7 +301,7 @@ namespace ReaderDXL
     /// <returns></returns>
     public AppointmentItem GetCalendar(GetParams p_objGetParams, AppointmentID p_objCalendarID)
     {
-      string S = null;
+      string strFilePath = null;
       GenericMessageItem ObjGenericAppointmentItem = null;
       FolderEntry ObjFolderEntry = null;
 
@@ -326,12 +316,12 @@ namespace ReaderDXL
           {
             if (String.Equals(entry.Key, p_objCalendarID.GetUniqueID()))
             {
-              S = entry.Value;
+              strFilePath = entry.Value;
               break;
             }
           }
 
-          DXLtoMSG(S, null, null, calenderID, p_objCalendarID.m_objFolderID.m_strFolderID, out ObjGenericAppointmentItem);
+          DXLtoMSG(strFilePath, null, null, calenderID, p_objCalendarID.m_objFolderID.m_strFolderID, out ObjGenericAppointmentItem);
           if (null != ObjGenericAppointmentItem)
             ObjGenericAppointmentItem = asignItemId(ObjGenericAppointmentItem);
           ObjFolderEntry = null;
@@ -351,13 +341,13 @@ namespace ReaderDXL
     ///<param name="p_objFolderIds">Id of the folder for which the list of messages have to be fetched</param>    
     public uint GetFolderItems(GetParams p_objGetParams, FolderID p_objFolderIds)
     {
-      int p_iMailCount = 0;
-      bool p_bFlag = false;
+      int iMailCount = 0;
+      bool bFlag = false;
       string f_MailId = null;
       string FilePath = null;
       FolderEntry ObjFolderEntry = null;
       GenericMessageItem f_objNewMsg = null;
-      SysReader2CommanMethods contactDlistExp = null;
+      SysReader2CommanMethods objFilterMethods = null;
       try
       {
         m_strCurrentFolderID = p_objFolderIds.m_strFolderID;
@@ -384,7 +374,7 @@ namespace ReaderDXL
                 {
                   if (!m_strCurrentFolderID.Equals(((Mail)f_objNewMsg).m_objMail_ID.m_objFolderID.m_strFolderID))
                   {
-                    p_iMailCount = 0;
+                    iMailCount = 0;
                     break;
                   }
                 }
@@ -392,7 +382,7 @@ namespace ReaderDXL
                 {
                   if (!m_strCurrentFolderID.Equals(((AppointmentItem)f_objNewMsg).Appointment_ID.m_objFolderID.m_strFolderID))
                   {
-                    p_iMailCount = 0;
+                    iMailCount = 0;
                     break;
                   }
                 }
@@ -400,22 +390,22 @@ namespace ReaderDXL
                 {
                   if (!m_strCurrentFolderID.Equals(((TaskItem)f_objNewMsg).Task_ID.m_objFolderID.m_strFolderID))
                   {
-                    p_iMailCount = 0;
+                    iMailCount = 0;
                     break;
                   }
                 }
                 if (null != p_objGetParams && null != p_objGetParams.ObjectFilter && p_objGetParams.ObjectFilter.bIsEmailFilter)
                 {
-                  contactDlistExp = new SysReader2CommanMethods();
-                  contactDlistExp.applyFilter(ref p_bFlag, p_objGetParams, f_objNewMsg, TORTEZA.SysReader2Helper.MailItemType.Mail);
+                  objFilterMethods = new SysReader2CommanMethods();
+                  objFilterMethods.applyFilter(ref bFlag, p_objGetParams, f_objNewMsg, TORTEZA.SysReader2Helper.MailItemType.Mail);
                   string type = f_objNewMsg.GetType().ToString();
-                  if ((p_bFlag || String.Equals(type, "TORTEZA.SysMessagingItems.AppointmentItem")) || String.Equals(type, "TORTEZA.SysMessagingItems.TaskItem"))
+                  if ((bFlag || String.Equals(type, "TORTEZA.SysMessagingItems.AppointmentItem")) || String.Equals(type, "TORTEZA.SysMessagingItems.TaskItem"))
                   {
                     if (String.Equals("TORTEZA.SysMessagingItems.Mail", type))
                     {
                       if (!m_bStopProcess)
                       {
-                        p_iMailCount++;
+                        iMailCount++;
                         eGetMail(f_objNewMsg);
                       }
                       if (m_bStopProcess)
@@ -427,7 +417,7 @@ namespace ReaderDXL
                     {
                       if (!m_bStopProcess)
                       {
-                        p_iMailCount++;
+                        iMailCount++;
                         eventTaskFound((TaskItem)f_objNewMsg);
                       }
                       if (m_bStopProcess)
@@ -439,7 +429,7 @@ namespace ReaderDXL
                     {
                       if (!m_bStopProcess)
                       {
-                        p_iMailCount++;
+                        iMailCount++;
                         eventCalendarFound((AppointmentItem)f_objNewMsg);
                       }
                       if (m_bStopProcess)
@@ -457,7 +447,7 @@ namespace ReaderDXL
                   {
                     if (!m_bStopProcess)
                     {
-                      p_iMailCount++;
+                      iMailCount++;
                       eGetMail(f_objNewMsg);
                     }
                   }
@@ -465,7 +455,7 @@ namespace ReaderDXL
                   {
                     if (!m_bStopProcess)
                     {
-                      p_iMailCount++;
+                      iMailCount++;
                       eventTaskFound((TaskItem)f_objNewMsg);
                     }
                   }
@@ -474,7 +464,7 @@ namespace ReaderDXL
 
                     if (!m_bStopProcess)
                     {
-                      p_iMailCount++;
+                      iMailCount++;
                       eventCalendarFound((AppointmentItem)f_objNewMsg);
                     }
                   }
@@ -492,17 +482,17 @@ namespace ReaderDXL
 
               if (null != p_objGetParams && null != p_objGetParams.ObjectFilter && p_objGetParams.ObjectFilter.bIsEmailFilter)
               {
-                contactDlistExp = new SysReader2CommanMethods();
-                contactDlistExp.applyFilter(ref p_bFlag, p_objGetParams, f_objNewMsg, TORTEZA.SysReader2Helper.MailItemType.Mail);
+                objFilterMethods = new SysReader2CommanMethods();
+                objFilterMethods.applyFilter(ref bFlag, p_objGetParams, f_objNewMsg, TORTEZA.SysReader2Helper.MailItemType.Mail);
                 string type = f_objNewMsg.GetType().ToString();
 
-                if ((p_bFlag || String.Equals(type, "TORTEZA.SysMessagingItems.AppointmentItem")) || String.Equals(type, "TORTEZA.SysMessagingItems.TaskItem"))
+                if ((bFlag || String.Equals(type, "TORTEZA.SysMessagingItems.AppointmentItem")) || String.Equals(type, "TORTEZA.SysMessagingItems.TaskItem"))
                 {
                   if (String.Equals("TORTEZA.SysMessagingItems.Mail", type))
                   {
                     if (!m_bStopProcess)
                     {
-                      p_iMailCount++;
+                      iMailCount++;
                       eGetMail(f_objNewMsg);
                     }
                   }
@@ -510,7 +500,7 @@ namespace ReaderDXL
                   {
                     if (!m_bStopProcess)
                     {
-                      p_iMailCount++;
+                      iMailCount++;
                       eventTaskFound((TaskItem)f_objNewMsg);
                     }
                   }
@@ -519,7 +509,7 @@ namespace ReaderDXL
 
                     if (!m_bStopProcess)
                     {
-                      p_iMailCount++;
+                      iMailCount++;
                       eventCalendarFound((AppointmentItem)f_objNewMsg);
                     }
                   }
@@ -533,7 +523,7 @@ namespace ReaderDXL
                 {
                   if (!m_bStopProcess)
                   {
-                    p_iMailCount++;
+                    iMailCount++;
                     eGetMail(f_objNewMsg);
                   }
                 }
@@ -541,7 +531,7 @@ namespace ReaderDXL
                 {
                   if (!m_bStopProcess)
                   {
-                    p_iMailCount++;
+                    iMailCount++;
                     eventTaskFound((TaskItem)f_objNewMsg);
                   }
                 }
@@ -550,7 +540,7 @@ namespace ReaderDXL
 
                   if (!m_bStopProcess)
                   {
-                    p_iMailCount++;
+                    iMailCount++;
                     eventCalendarFound((AppointmentItem)f_objNewMsg);
                   }
                 }
@@ -560,18 +550,18 @@ namespace ReaderDXL
 
           if (!m_bStopProcess)
           {
-            raiseFolderCompletionEvent(p_objFolderIds, p_iMailCount);
+            raiseFolderCompletionEvent(p_objFolderIds, iMailCount);
           }
         }
         ObjFolderEntry = null;
-        contactDlistExp = null;
+        objFilterMethods = null;
         f_objNewMsg = null;
       }
       catch (Exception Ex)
       {
         m_ObjLog.LogError(CLASS_NAME, "GetFolderItems", Ex);
       }
-      return (uint)p_iMailCount;
+      return (uint)iMailCount;
     }
 
     /// <summary>
@@ -581,10 +571,10 @@ namespace ReaderDXL
     /// <returns></returns>
     public TORTEZA.SysMessagingItems.Mail GetMail(GetParams p_objGetParams, MailID p_objMailId)
     {
-      bool p_bFlag = false;
+      bool bFlag = false;
       TORTEZA.SysMessagingItems.Mail ObjMailItem = null;
       FolderEntry ObjFolderEntry = null;
-      SysReader2CommanMethods contactDlistExp = null;
+      SysReader2CommanMethods objFilterMethods = null;
       GenericMessageItem ObjGenericMailItem = null;
 
       try
@@ -610,9 +600,9 @@ namespace ReaderDXL
             ObjGenericMailItem = asignItemId(ObjGenericMailItem);
             if (null != p_objGetParams && null != p_objGetParams.ObjectFilter && p_objGetParams.ObjectFilter.bIsEmailFilter)
             {
-              contactDlistExp = new SysReader2CommanMethods();
-              contactDlistExp.applyFilter(ref p_bFlag, p_objGetParams, ObjGenericMailItem, TORTEZA.SysReader2Helper.MailItemType.Mail);
-              if (p_bFlag)
+              objFilterMethods = new SysReader2CommanMethods();
+              objFilterMethods.applyFilter(ref bFlag, p_objGetParams, ObjGenericMailItem, TORTEZA.SysReader2Helper.MailItemType.Mail);
+              if (bFlag)
               {
                 ObjMailItem = (TORTEZA.SysMessagingItems.Mail)ObjGenericMailItem;
               }
@@ -624,7 +614,7 @@ namespace ReaderDXL
           }
         }
         ObjGenericMailItem = null;
-        contactDlistExp = null;
+        objFilterMethods = null;
         ObjFolderEntry = null;
       }
       catch (Exception Ex)
@@ -637,29 +627,27 @@ namespace ReaderDXL
     /// <summary>
     /// Assigns the item id of a mail or appointment to each of its attachments
     /// </summary>
-    /// <param name="m_ObjMail">Mail or appointment item</param>
+    /// <param name="p_objItem">Mail or appointment item</param>
     /// <returns>The item with updated attachments</returns>
-    private GenericMessageItem asignItemId(GenericMessageItem m_ObjMail)
+    private GenericMessageItem asignItemId(GenericMessageItem p_objItem)
     {
-      string Type = m_ObjMail.GetType().ToString();
+      string Type = p_objItem.GetType().ToString();
       TORTEZA.SysMessagingItems.Attachment f_objToAssign;
 
       if (String.Equals("TORTEZA.SysMessagingItems.Mail", Type))
       {
-        f_objToAssign = new TORTEZA.SysMessagingItems.Attachment();
-        Mail f_objMail = (Mail)m_ObjMail;
+        Mail f_objMail = (Mail)p_objItem;
         for (int i = 0; i < f_objMail.Attachments.Count; i++)
         {
           f_objToAssign = (TORTEZA.SysMessagingItems.Attachment)f_objMail.Attachments[i];
           f_objToAssign.Attachment_ID.m_objItemID = f_objMail.m_objMail_ID;
           f_objMail.Attachments[i] = f_objToAssign;
         }
-        m_ObjMail = f_objMail;
+        p_objItem = f_objMail;
       }
       else
       {
-        f_objToAssign = new TORTEZA.SysMessagingItems.Attachment();
-        AppointmentItem f_objAppointment = (AppointmentItem)m_ObjMail;
+        AppointmentItem f_objAppointment = (AppointmentItem)p_objItem;
         for (int i = 0; i < f_objAppointment.Attachments.Count; i++)
         {
           f_objToAssign = (TORTEZA.SysMessagingItems.Attachment)f_objAppointment.Attachments[i];
@@ -667,9 +655,9 @@ namespace ReaderDXL
           f_objToAssign.Attachment_ID.m_objItemID.m_strUniqueGenericID = "appointment";
           f_objAppointment.Attachments[i] = f_objToAssign;
         }
-        m_ObjMail = f_objAppointment;
+        p_objItem = f_objAppointment;
       }
-      return m_ObjMail;
+      return p_objItem;
     }
 
     /// <summary>
@@ -841,7 +829,6 @@ namespace ReaderDXL
       GenericMessageItem f_objGeneric = null;
       f_objGeneric = m_GenericMessagingItem;
       string Type = f_objGeneric.GetType().ToString();
-      TORTEZA.SysMessagingItems.Attachment sp_objAttachment = new TORTEZA.SysMessagingItems.Attachment();
 
       try
       {
@@ -852,8 +839,7 @@ namespace ReaderDXL
           int n = p_objAttachmentID.m_strAttachmentID.LastIndexOf('-');
           string AttachmentID = p_objAttachmentID.m_strAttachmentID.Substring(n + 1);
           int i = Convert.ToInt32(AttachmentID);
-          sp_objAttachment = (TORTEZA.SysMessagingItems.Attachment)f_objMail.Attachments[i - 1];
-          f_objAttachment = sp_objAttachment;
+          f_objAttachment = (TORTEZA.SysMessagingItems.Attachment)f_objMail.Attachments[i - 1];
           f_objMail = null;
         }
         else if (String.Equals("TORTEZA.SysMessagingItems.AppointmentItem", Type))
@@ -862,8 +848,7 @@ namespace ReaderDXL
           int n = p_objAttachmentID.m_strAttachmentID.LastIndexOf('-');
           string AttachmentID = p_objAttachmentID.m_strAttachmentID.Substring(n + 1);
           int i = Convert.ToInt32(AttachmentID);
-          sp_objAttachment = (TORTEZA.SysMessagingItems.Attachment)f_objAppointment.Attachments[i - 1];
-          f_objAttachment = sp_objAttachment;
+          f_objAttachment = (TORTEZA.SysMessagingItems.Attachment)f_objAppointment.Attachments[i - 1];
           f_objAppointment = null;
         }
         else
@@ -872,12 +857,10 @@ namespace ReaderDXL
           int n = p_objAttachmentID.m_strAttachmentID.LastIndexOf('-');
           string AttachmentID = p_objAttachmentID.m_strAttachmentID.Substring(n + 1);
           int i = Convert.ToInt32(AttachmentID);
-          sp_objAttachment = (TORTEZA.SysMessagingItems.Attachment)f_objTask.Attachments[i - 1];
-          f_objAttachment = sp_objAttachment;
+          f_objAttachment = (TORTEZA.SysMessagingItems.Attachment)f_objTask.Attachments[i - 1];
           f_objTask = null;
         }
         f_objGeneric = null;
-        sp_objAttachment = null;
         Type = null;
       }
       catch (Exception Ex)
@@ -908,7 +891,7 @@ namespace ReaderDXL
       try
       {
         m_ScanProgress = true;
-        m_ScamParams = p_objScanParams;
+        m_ScanParams = p_objScanParams;
         f_objItem = null;
         f_cnt = 1;
         cnt = 1;
@@ -924,11 +907,11 @@ namespace ReaderDXL
         catch (Exception)
         {
         }
-        if (m_itemCount > 0)
-          per = 100d / m_itemCount;
+        if (m_folderCount > 0)
+          percentPerFolder = 100d / m_folderCount;
         GetFolderItems(p_FolderPath, true, parentTrack, out f_objItem);
         p_FolderPath = f_strSourcePath;
-        m_itemCount = 1;
+        m_folderCount = 1;
         m_ScanProgress = false;
       }
       catch (Exception Ex)
@@ -1028,7 +1011,7 @@ namespace ReaderDXL
       string[] subFolders = Directory.GetDirectories(p_FolderPath);
       foreach (string subFolder in subFolders)
       {
-        m_itemCount++;
+        m_folderCount++;
         CountTotalNoofFolder(subFolder);
       }
     }
@@ -1087,9 +1070,9 @@ namespace ReaderDXL
     /// </summary>
     /// <param name="f_strFilePath">Folder or file path</param>
     /// <param name="flag">Unused flag</param>
-    /// <param name="f_MailID">Parent track</param>
+    /// <param name="p_strParentTrack">Parent track</param>
     /// <param name="f_object">Always null</param>
-    public void GetFolderItems(string f_strFilePath, bool flag, string f_MailID, out GenericMessageItem f_object)
+    public void GetFolderItems(string f_strFilePath, bool flag, string p_strParentTrack, out GenericMessageItem f_object)
     {
       f_object = null;
       try
@@ -1111,22 +1094,22 @@ namespace ReaderDXL
               RaiseMailBoxFoundEvent();
             f_cnt++;
           }
-          GetFolderObject(out f_objFolder, p_FolderPath, parentTrack);
-          FolderPathANDId.Add(p_FolderPath, f_objFolder.m_objFolderID.m_strFolderID);
-          globalparent = f_objFolder.m_objFolderID.m_strFolderID;
-          m_FolderKey = f_objFolder.m_objFolderID.m_strFolderID;
+          GetFolderObject(out m_objFolder, p_FolderPath, parentTrack);
+          FolderPathANDId.Add(p_FolderPath, m_objFolder.m_objFolderID.m_strFolderID);
+          globalparent = m_objFolder.m_objFolderID.m_strFolderID;
+          m_FolderKey = m_objFolder.m_objFolderID.m_strFolderID;
           if (!m_bStopProcess)
-            raiseFolderFoundEvent(f_objFolder);
+            raiseFolderFoundEvent(m_objFolder);
 
           ObjFolderEntry = new FolderEntry();
           ObjFolderEntry.folderPath = p_FolderPath;
           ObjFolderEntry.EntryList = null;
-          m_GenericdictList.Add(f_objFolder.m_objFolderID.m_strFolderID, ObjFolderEntry);
+          m_GenericdictList.Add(m_objFolder.m_objFolderID.m_strFolderID, ObjFolderEntry);
 
-          if (!m_ScamParams.m_objScanType.Equals(ScanType.NONE))
-            ScanFolderMails(p_FolderPath, f_objFolder.m_objFolderID.m_strFolderID);
+          if (!m_ScanParams.m_objScanType.Equals(ScanType.NONE))
+            ScanFolderMails(p_FolderPath, m_objFolder.m_objFolderID.m_strFolderID);
 
-          percent += per;
+          percent += percentPerFolder;
           if (null != eGetPercentage)
             eGetPercentage(Convert.ToInt32(percent));
           m_FolderKey = null;
@@ -1143,24 +1126,23 @@ namespace ReaderDXL
           if (strExtension == ".dxl" || strExtension == ".DXL")
           {
             RaiseMailBoxFoundEvent();
-            GetFolderObject(out f_objFolder, p_FolderPath, null);
-            raiseFolderFoundEvent(f_objFolder);
-            m_FolderKey = f_objFolder.m_objFolderID.m_strFolderID;
+            GetFolderObject(out m_objFolder, p_FolderPath, null);
+            raiseFolderFoundEvent(m_objFolder);
+            m_FolderKey = m_objFolder.m_objFolderID.m_strFolderID;
 
             ObjFolderEntry = new FolderEntry();
             ObjFolderEntry.folderPath = p_FolderPath;
             ObjFolderEntry.EntryList = null;
-            m_GenericdictList.Add(f_objFolder.m_objFolderID.m_strFolderID, ObjFolderEntry);
+            m_GenericdictList.Add(m_objFolder.m_objFolderID.m_strFolderID, ObjFolderEntry);
 
-            if (!m_ScamParams.m_objScanType.Equals(ScanType.NONE))
-              ScanFolderMails(p_FolderPath, f_objFolder.m_objFolderID.m_strFolderID);
+            if (!m_ScanParams.m_objScanType.Equals(ScanType.NONE))
+              ScanFolderMails(p_FolderPath, m_objFolder.m_objFolderID.m_strFolderID);
 
             if (!m_bStopProcess)
             {
               m_FolderKey = null;
-              int iPercentage = 100;
               if (null != eGetPercentage)
-                eGetPercentage(iPercentage);
+                eGetPercentage(100);
             }
           }
         }

@@ -5,7 +5,7 @@ namespace ReaderDXL
 {
     internal class MailItemProperties
     {
-        #region Local Variables Part-2
+        #region Local Variables
         internal string p_from, p_InetSendTo, p_SendTo, p_AltSendTo, p_EnterSendTo;
         internal string p_CopyTo, p_InetCopyTo, p_AltCopyTo, p_EnterCopyTo;
         internal string p_InetBlindCopyTo, p_BlindCopyTo, p_EnterBlindCopyTo;
@@ -20,7 +20,7 @@ namespace ReaderDXL
         internal ArrayList objListOfAttachment = null;
         internal MailManipulator m_mailManipulatorObj;
 
-        #endregion Local Variables Part-2
+        #endregion Local Variables
         
         #region Constructor
         public MailItemProperties()

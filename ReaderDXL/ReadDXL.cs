@@ -51,13 +51,13 @@ namespace ReaderDXL
     /// </summary>
     /// <param name="p_dxlFilePath">DXL file path</param>
     /// <param name="p_destPath">Unused</param>
-    /// <param name="F_ObjFolder">Unused</param>
-    /// <param name="f_MailID">Item id, null for a new one</param>
-    /// <param name="FolderID">Id of the folder of the item</param>
-    /// <param name="pObject">The item, null if the file is not a DXL document</param>
-    public override void DXLtoMSG(string p_dxlFilePath, string p_destPath, Folder F_ObjFolder, string f_MailID, string FolderID, out GenericMessageItem pObject)
+    /// <param name="p_objFolder">Unused</param>
+    /// <param name="p_strMailID">Item id, null for a new one</param>
+    /// <param name="p_strFolderID">Id of the folder of the item</param>
+    /// <param name="p_objItem">The item, null if the file is not a DXL document</param>
+    public override void DXLtoMSG(string p_dxlFilePath, string p_destPath, Folder p_objFolder, string p_strMailID, string p_strFolderID, out GenericMessageItem p_objItem)
     {
-      pObject = null;
+      p_objItem = null;
       try
       {
         XmlDocument f_objDoc = new XmlDocument();
@@ -73,20 +73,20 @@ namespace ReaderDXL
         }
         string f_strForm = First(f_objNote.GetAttribute("form"), ItemText(f_objNote, "Form"));
         Global.MailItemType f_objKind = Enum.IsDefined(typeof(Global.MailItemType), f_strForm) ? (Global.MailItemType)Enum.Parse(typeof(Global.MailItemType), f_strForm) : Global.MailItemType.Invalid;
-        string f_strItemID = f_MailID ?? Guid.NewGuid().ToString();
+        string f_strItemID = p_strMailID ?? Guid.NewGuid().ToString();
 
         if (Global.MailItemType.Appointment == f_objKind)
-          pObject = ReadAppointment(f_objNote, p_dxlFilePath, FolderID, f_strItemID);
+          p_objItem = ReadAppointment(f_objNote, p_dxlFilePath, p_strFolderID, f_strItemID);
         else if (Global.MailItemType.Task == f_objKind)
-          pObject = ReadTask(f_objNote, p_dxlFilePath, FolderID, f_strItemID);
+          p_objItem = ReadTask(f_objNote, p_dxlFilePath, p_strFolderID, f_strItemID);
         else
-          pObject = ReadMail(f_objNote, p_dxlFilePath, FolderID, f_strItemID);
-        m_GenericMessagingItem = pObject;
+          p_objItem = ReadMail(f_objNote, p_dxlFilePath, p_strFolderID, f_strItemID);
+        m_GenericMessagingItem = p_objItem;
       }
       catch (Exception Ex)
       {
         m_objLog.LogError(CLASS_NAME, "DXLtoMSG", p_dxlFilePath, Ex);
-        pObject = null;
+        p_objItem = null;
       }
     }
 
@@ -133,7 +133,7 @@ namespace ReaderDXL
       f_objMail.Body = f_objProps.bodyContent;
       f_objMail.Attachments.AddRange(f_objProps.objListOfAttachment);
       f_objMail.FolderPath = p_strFilePath;
-      raiseMailFoundEvent(f_objMail, p_strFolderID, f_objFolder, p_strItemID);
+      raiseMailFoundEvent(f_objMail, p_strFolderID, m_objFolder, p_strItemID);
       return f_objMail;
     }
 
