@@ -2,7 +2,6 @@ namespace RalteVik
 {
     using System;
     using System.Collections;
-    using System.Runtime.CompilerServices;
 
     internal class ApplicationSettingInfo
     {
@@ -32,12 +31,10 @@ namespace RalteVik
         internal static ReportType ReportTypeInfo;
         internal static ArrayList ScanExtensionList;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ApplicationSettingInfo()
         {
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         static ApplicationSettingInfo()
         {
             Company = "";

@@ -1,6 +1,5 @@
 namespace RalteVik
 {
-    using System.Runtime.CompilerServices;
 
     internal class Products
     {
@@ -10,7 +9,6 @@ namespace RalteVik
         internal const string MBOX_to_PST_Wizard = "mboxtopstwizard";
         internal const string MSG_to_PST_Wizard = "msgtopstwizard";
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Products()
         {
         }

@@ -3,13 +3,11 @@ namespace RalteVik
     using System;
     using System.Configuration;
     using System.Windows.Forms;
-    using System.Runtime.CompilerServices;
 
     public static class Settings
     {
         public static KeyValueConfigurationCollection m_keyValueCollection;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         static Settings()
         {
             m_keyValueCollection = null;
@@ -18,7 +16,6 @@ namespace RalteVik
             decryptConfigSection("appSettings");
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetSettingValue(string keyName)
         {
             string str = null;
@@ -41,7 +38,6 @@ namespace RalteVik
             return str;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool encryptConfigSection(string p_strSectName)
         {
             try
@@ -62,7 +58,6 @@ namespace RalteVik
             return true;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool decryptConfigSection(string p_strSectName)
         {
             try
@@ -82,7 +77,6 @@ namespace RalteVik
             return true;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool decryptConfigSection(string p_strSectName, string p_strExecutablePath)
         {
             try
