@@ -29,12 +29,12 @@ namespace PSTWriter
         private double m_PSTMaxFileSize = TORTEZA.PSTWriter.CommonMessageLiterals.PSTMaxFileSizeLimit;
         PersonalStorage m_ObjPersonalStorage = null;
         public string m_pstFileName = null;
-        public string m_pstFileNAME = null;
+        public string m_createdPstFileName = null;
         public string m_pstCurrentFolderType = null;
         internal string m_tempStoragePath = null;
         public string m_originalPSTFileName = null;
         Guid m_guid;
-        private string IPM_CLASS_NOTE = "REPORT.IPM.Note";
+        private string IPM_CLASS_REPORT_NOTE = "REPORT.IPM.Note";
         #endregion MemberVariables
 
         #region constructor
@@ -92,7 +92,7 @@ namespace PSTWriter
                     m_ObjPersonalStorage = PersonalStorage.Create(strFileName, FileFormatVersion.Unicode);
                     bRetVal = true;
                     m_pstFileName = strFileName;
-                    m_pstFileNAME = strFileName;
+                    m_createdPstFileName = strFileName;
                     try
                     {
                          if(m_ObjPersonalStorage != null)
@@ -225,7 +225,7 @@ namespace PSTWriter
             try
             {
                 #region Param validation
-                // 1. Parameter value check
+                // Parameter value check
                 if (null == p_objFolder)
                 {
                     return bRetVal;
@@ -413,20 +413,20 @@ namespace PSTWriter
 
         private void SplitPSTIfMaxSizeExceeded()
         {
-            long PSTMaxFileSizeLimit = 0;
+            long lSplitSize = 0;
             FileInfo info = new FileInfo(m_pstFileName);
             info.Refresh();
             try
             {
                 long remainSize = 104857600;
                 if (m_PSTMaxFileSize >= 1073741824)
-                    PSTMaxFileSizeLimit = (long)(m_PSTMaxFileSize) - remainSize;
+                    lSplitSize = (long)(m_PSTMaxFileSize) - remainSize;
                 else
-                    PSTMaxFileSizeLimit = (long)(m_PSTMaxFileSize);
+                    lSplitSize = (long)(m_PSTMaxFileSize);
 
                 if (m_PSTMaxFileSize > 0)
                 {
-                    if (info.Length >= PSTMaxFileSizeLimit)
+                    if (info.Length >= lSplitSize)
                     {
                         try
                         {
@@ -452,15 +452,15 @@ namespace PSTWriter
         public string splitNewPST(string p_pstFileName)
         {
             string METHOD_NAME = "splitNewPST";
-            string p_createdPstName = "";
+            string strCreatedPstName = "";
             try
             {
                 try
                 {
-                    p_createdPstName = p_pstFileName;
+                    strCreatedPstName = p_pstFileName;
                     Boolean bPSTCreated = false;
                     Int32 increment = 0;
-                    while (System.IO.File.Exists(p_createdPstName))
+                    while (System.IO.File.Exists(strCreatedPstName))
                     {
                         increment++;
                         string fileName = Path.GetFileNameWithoutExtension(p_pstFileName);
@@ -468,11 +468,11 @@ namespace PSTWriter
                         {
                             fileName = fileName.Substring(0, fileName.LastIndexOf("("));
                         }
-                        p_createdPstName = Path.Combine(Path.GetDirectoryName(p_pstFileName), fileName.Trim() + " (" + increment + ").pst");
+                        strCreatedPstName = Path.Combine(Path.GetDirectoryName(p_pstFileName), fileName.Trim() + " (" + increment + ").pst");
                     }
-                    bPSTCreated = CreatePST(p_createdPstName, Mode.Create);
+                    bPSTCreated = CreatePST(strCreatedPstName, Mode.Create);
                     if (bPSTCreated == false)
-                        p_createdPstName = "";
+                        strCreatedPstName = "";
                 }
                 catch (Exception exeption)
                 {
@@ -483,7 +483,7 @@ namespace PSTWriter
             {
                 m_objLogFile.LogError(CLASS_NAME, METHOD_NAME + "Splitting pst ->", " Exception :" + exeption);                
             }
-            return p_createdPstName;
+            return strCreatedPstName;
         }
         #endregion splitPST
 
@@ -495,26 +495,22 @@ namespace PSTWriter
             {
                 case IPMClassType.Mail:
                     objMail = (Mail)f_messageItem;
-                    string tmpEmlPath = objMail.m_strEMLFilePath;
-                    string outFileName = null;
                     if (!string.IsNullOrEmpty(FolderPath))
                     {
                         if(FolderPath.Contains("($Inbox)")) FolderPath = FolderPath.Replace("($Inbox)", "Inbox");
                         if (FolderPath.Contains("($Sent)")) FolderPath = FolderPath.Replace("($Sent)", "Sent Items");
                         if (FolderPath.Contains("($Drafts)")) FolderPath = FolderPath.Replace("($Drafts)", "Drafts");
                     }
-                    f_itemCreated = saveSysEmailToPST(objMail, tmpEmlPath, FolderPath, m_pstFileName, out outFileName, FolderType.Mail);
+                    f_itemCreated = saveSysEmailToPST(objMail, objMail.m_strEMLFilePath, FolderPath, m_pstFileName, out _, FolderType.Mail);
 
-                    Mail emailFileInfo = (Mail)f_messageItem;
                     f_InfoObj.Subject = objMail.Subject;
                     f_InfoObj.Type = ItemType.Mail;
                     f_InfoObj.EmlPath = objMail.m_strEMLFilePath;
-                    f_InfoObj.SavedFilePath = m_pstFileNAME;
-                    f_InfoObj.ExportedEntryID = emailFileInfo.m_objMailID.GetUniqueID();
-                    f_InfoObj.MD5 = emailFileInfo.MD5;
-                    f_InfoObj.SHA1 = emailFileInfo.SHA1;
-                    f_InfoObj.Subject = emailFileInfo.Subject;
-                    emailFileInfo = null;
+                    f_InfoObj.SavedFilePath = m_createdPstFileName;
+                    f_InfoObj.ExportedEntryID = objMail.m_objMailID.GetUniqueID();
+                    f_InfoObj.MD5 = objMail.MD5;
+                    f_InfoObj.SHA1 = objMail.SHA1;
+                    f_InfoObj.Subject = objMail.Subject;
                     break;
                 case IPMClassType.ContactItem:
                     f_itemCreated = saveContactItemToPST((ContactItem)f_messageItem, FolderPath, FolderType.Contacts);
@@ -525,18 +521,17 @@ namespace PSTWriter
                     f_InfoObj.Type = ItemType.DistList;
                     break;
                 case IPMClassType.Appointment:
-                    f_itemCreated = saveAppoinmentToPST((AppointmentItem)f_messageItem, FolderPath, FolderType.Appointment);
-                    
                     AppointmentItem appointFileInfo = (AppointmentItem)f_messageItem;
-                    f_InfoObj.Subject = ((AppointmentItem)f_messageItem).Subject;
+                    f_itemCreated = saveAppoinmentToPST(appointFileInfo, FolderPath, FolderType.Appointment);
+                    
+                    f_InfoObj.Subject = appointFileInfo.Subject;
                     f_InfoObj.Type = ItemType.Appointment;
-                    f_InfoObj.EmlPath = ((AppointmentItem)f_messageItem).ICSPath;
-                    f_InfoObj.SavedFilePath = m_pstFileNAME;
+                    f_InfoObj.EmlPath = appointFileInfo.ICSPath;
+                    f_InfoObj.SavedFilePath = m_createdPstFileName;
                     f_InfoObj.ExportedEntryID = appointFileInfo.Appointment_ID.GetUniqueID();
                     f_InfoObj.MD5 = appointFileInfo.MD5;
                     f_InfoObj.SHA1 = appointFileInfo.SHA1;
                     f_InfoObj.Subject = appointFileInfo.Subject;
-                    appointFileInfo = null;
                     break;
                 case IPMClassType.Task:
                     f_itemCreated = saveTaskItemToPST((TaskItem)f_messageItem, FolderPath, FolderType.Task);
@@ -572,7 +567,7 @@ namespace PSTWriter
             }
             try
             {
-                MapiDistributionListMemberCollection mapiRecipientCollection = new MapiDistributionListMemberCollection();
+                MapiDistributionListMemberCollection objDLMembers = new MapiDistributionListMemberCollection();
                 if (null != objDesFolder)
                 {
                     strContainerClass = objDesFolder.ContainerClass;
@@ -589,7 +584,7 @@ namespace PSTWriter
                                     objMemberToAdd = new MapiDistributionListMember(objItemOfEntry.Name, objItemOfEntry.EmailID);
                                     objMemberToAdd.AddressType = objItemOfEntry.Type;
                                     if (!(null == objItemOfEntry.EntryID)) objMemberToAdd.EntryId = System.Text.Encoding.UTF8.GetBytes(objItemOfEntry.EntryID);
-                                    mapiRecipientCollection.Add(objMemberToAdd);
+                                    objDLMembers.Add(objMemberToAdd);
                                 }
                             }
                             catch (Exception exception)
@@ -601,7 +596,7 @@ namespace PSTWriter
                 }
                 objItemOfEntry = null;
                 if(!string.IsNullOrEmpty(p_objDistListItem.DLName))
-                  objDL = new MapiDistributionList(p_objDistListItem.DLName, mapiRecipientCollection);
+                  objDL = new MapiDistributionList(p_objDistListItem.DLName, objDLMembers);
                 else
                 {
                     m_objLogFile.LogError(CLASS_NAME, "saveDistLstItemToPST", "Distribution List members found empty, can't save item");                
@@ -674,7 +669,6 @@ namespace PSTWriter
                 #region Set Property
                 try
                 {
-                    String strEmlFile = p_tmpEmlPath;
                     objDesFolder = createAsposeFolder(p_folderPath, p_FolderType);
                     try
                     {
@@ -690,15 +684,15 @@ namespace PSTWriter
                     }
 
                     #region targetFolder
-                    if (null != objDesFolder && !string.IsNullOrEmpty(strEmlFile)) //Final Save of email item to target folder
+                    if (null != objDesFolder && !string.IsNullOrEmpty(p_tmpEmlPath)) //Final Save of email item to target folder
                     {
                         try
                         {
-                            if (Path.GetExtension(strEmlFile).ToLower() == ".eml")
+                            if (Path.GetExtension(p_tmpEmlPath).ToLower() == ".eml")
                             {
                                 try
                                 {
-                                    objMailMessage = MailMessage.Load(strEmlFile, new EmlLoadOptions());
+                                    objMailMessage = MailMessage.Load(p_tmpEmlPath, new EmlLoadOptions());
                                     if(objMailMessage.ReplyToList.Count > 0)
                                     {
                                         int iCount=0;
@@ -716,33 +710,33 @@ namespace PSTWriter
                                     GC.Collect();
                                     m_objLogFile.LogError(CLASS_NAME, METHOD_NAME, "Error while loading file in mapimessage due to outOfMemoryException.");
                                     m_objLogFile.LogError(CLASS_NAME, METHOD_NAME, "SUBJECT FAILED=>" + p_sysEmail.Subject);
-                                    objMailMessage = MailMessage.Load(strEmlFile, new EmlLoadOptions());
+                                    objMailMessage = MailMessage.Load(p_tmpEmlPath, new EmlLoadOptions());
                                 }
                             }
-                            if (Path.GetExtension(strEmlFile).ToLower() == ".emlx")
+                            if (Path.GetExtension(p_tmpEmlPath).ToLower() == ".emlx")
                             {
                                 try
                                 {
-                                    objMailMessage = MailMessage.Load(strEmlFile, new EmlxLoadOptions());
+                                    objMailMessage = MailMessage.Load(p_tmpEmlPath, new EmlxLoadOptions());
                                 }
                                 catch (OutOfMemoryException)
                                 {
                                     m_objLogFile.LogError(CLASS_NAME, METHOD_NAME, "Error while loading file in mapimessage due to outOfMemoryException.");
                                     GC.Collect();
-                                    objMailMessage = MailMessage.Load(strEmlFile, new EmlxLoadOptions());
+                                    objMailMessage = MailMessage.Load(p_tmpEmlPath, new EmlxLoadOptions());
                                 }
                             }
-                            if (Path.GetExtension(strEmlFile).ToLower() == ".msg")
+                            if (Path.GetExtension(p_tmpEmlPath).ToLower() == ".msg")
                             {
                                 try
                                 {
-                                    objMailMessage = MailMessage.Load(strEmlFile, new MsgLoadOptions());
+                                    objMailMessage = MailMessage.Load(p_tmpEmlPath, new MsgLoadOptions());
                                 }
                                 catch (OutOfMemoryException)
                                 {
                                     m_objLogFile.LogError(CLASS_NAME, METHOD_NAME, "Error while loading file in mapimessage due to outOfMemoryException.");
                                     GC.Collect();
-                                    objMailMessage = MailMessage.Load(strEmlFile, new MsgLoadOptions());
+                                    objMailMessage = MailMessage.Load(p_tmpEmlPath, new MsgLoadOptions());
                                 }
                             }
                             setpropertyToMailObject(ref objMailMessage, p_sysEmail);
@@ -1008,9 +1002,9 @@ namespace PSTWriter
                 }
                 #endregion Prop
             }
-            catch (Exception Exception)
+            catch (Exception exception)
             {
-                m_objLogFile.LogError(CLASS_NAME, METHOD_NAME + "::: Outer loop ->", " Exception :" + Exception);
+                m_objLogFile.LogError(CLASS_NAME, METHOD_NAME + "::: Outer loop ->", " Exception :" + exception);
                 bRetVal = false;
                 m_objLogFile.LogError(CLASS_NAME, METHOD_NAME, "SUBJECT FAILED=>" + p_sysEmail.Subject);
 
@@ -1066,7 +1060,7 @@ namespace PSTWriter
                 catch (Exception)
                 {
                 }
-                #region Mail property Try 1
+                #region Mail property
 
                 p_Objmailmessage.Subject = p_Mail.Subject;
                 
@@ -1355,7 +1349,6 @@ namespace PSTWriter
                 {
                     return null;
                 }
-                string s;
                 if (p_emailAddress.Contains(";"))
                     strArray = p_emailAddress.Split(';');
                 else if (p_emailAddress.Contains(","))
@@ -1367,8 +1360,7 @@ namespace PSTWriter
                 {
                     foreach (string strAddress in strArray)
                     {
-                        s = strAddress;
-                        strToBeValidated = s;
+                        strToBeValidated = strAddress;
                         strToBeValidated = strToBeValidated.Replace("\"", "");
                         strToBeValidated = strToBeValidated.Replace("'", "");
                         strToBeValidated = strToBeValidated.Replace(" ", string.Empty);
@@ -1558,7 +1550,7 @@ namespace PSTWriter
                 #region 
                 if (!(string.IsNullOrEmpty(p_sysEmail.InternetMessageID)))
                 {
-                    oProperty = new MapiProperty(0x1035001F, Encoding.Unicode.GetBytes(p_sysEmail.InternetMessageID.ToString()));
+                    oProperty = new MapiProperty(0x1035001F, Encoding.Unicode.GetBytes(p_sysEmail.InternetMessageID));
                     p_Messageobj.SetProperty(oProperty);
                     oProperty = null;
                 }
@@ -1567,9 +1559,9 @@ namespace PSTWriter
                 #region Email_IPMClasss
                 if (!(string.IsNullOrEmpty(p_sysEmail.IPMClass)))
                 {
-                    if (p_sysEmail.IPMClass.ToLower().Contains(IPM_CLASS_NOTE.ToLower()))
+                    if (p_sysEmail.IPMClass.ToLower().Contains(IPM_CLASS_REPORT_NOTE.ToLower()))
                     {
-                        p_sysEmail.IPMClass = IPM_CLASS_NOTE;
+                        p_sysEmail.IPMClass = IPM_CLASS_REPORT_NOTE;
                     }
                     oProperty = new MapiProperty(0x001A001F, Encoding.Unicode.GetBytes(p_sysEmail.IPMClass));
                     p_Messageobj.SetProperty(oProperty);
@@ -1758,7 +1750,7 @@ namespace PSTWriter
         }
         #endregion saveSysEmailToPST
 
-        #region createAsposeFolder
+        #region CreateFolder
         private FolderInfo CreateFolder(String p_strSourceFolderPath)
         {
             FolderInfo objCurrFolder = null;
@@ -1821,9 +1813,9 @@ namespace PSTWriter
 
             return objParentFolder;
         }
-        #endregion createAsposeFolder
+        #endregion CreateFolder
 
-        #region getFolder
+        #region RemoveInvalidCharsFromFileName
         public string RemoveInvalidCharsFromFileName(string folderename)
         {
             string sourcefoldername = folderename;
@@ -1844,7 +1836,7 @@ namespace PSTWriter
             }
             return sourcefoldername;
         }
-        #endregion getFolder
+        #endregion RemoveInvalidCharsFromFileName
 
         #region Attachment
 
@@ -1892,7 +1884,7 @@ namespace PSTWriter
         }
         #endregion
 
-        #region Check all attach are contact photo
+        #region IsOtherEmbeddedItemsPresent
         private bool IsOtherEmbeddedItemsPresent(Mail p_objMail)
         {
             bool bRetVal = false;
@@ -1909,7 +1901,7 @@ namespace PSTWriter
                     try
                     {
                         objAttach = (TORTEZA.SysMessagingItems.Attachment)p_objMail.Attachments[iAttCounter];
-                        iItem = (GenericMessageItem)objAttach.EmbeddedMessage;
+                        iItem = objAttach.EmbeddedMessage;
                         if (!(null == iItem))
                         {
                             if (!((iItem.GetType()).ToString().ToLower().Equals("torteza.sysmessagingitems.mail")))
@@ -2005,7 +1997,7 @@ namespace PSTWriter
 
             return objParentFolder;
         }
-        #endregion createAsposeFolder
+        #endregion createAsposeFolderIfNotPresent
 
         #region createAsposeFolderIfNotPresent
         private FolderInfo CreateFolderIfNotPresent(String p_strSourceFolderPath, String p_strFolderType)
@@ -2084,7 +2076,7 @@ namespace PSTWriter
             }
             return objParentFolder;
         }
-        #endregion createAsposeFolder
+        #endregion createAsposeFolderIfNotPresent
 
         #region AddFolderItems_Parametrise
         public override Boolean AddFolderItems(Folder p_objFolder, CreateParams[] p_objParams)
@@ -2198,8 +2190,7 @@ namespace PSTWriter
                     if (!string.IsNullOrEmpty(noteItem.Categories))
                     {
                         char[] splitCategories = { ',', ';' };
-                        string[] arrCatogories = noteItem.Categories.Split(splitCategories, StringSplitOptions.RemoveEmptyEntries);
-                        iNoteItem.Categories = arrCatogories;
+                        iNoteItem.Categories = noteItem.Categories.Split(splitCategories, StringSplitOptions.RemoveEmptyEntries);
                     }
                 }
                 catch (Exception exception)
@@ -2238,8 +2229,6 @@ namespace PSTWriter
         private Boolean saveAppoinmentToPST(AppointmentItem p_AppointmentObj, String p_FolderPath, FolderType p_FolderType)
         {
             String strLocation = string.Empty;
-            String strText = string.Empty;
-            String strSubject = string.Empty;
             String strBody = string.Empty;
             DateTime dtFrom = DateTime.MinValue;
             DateTime dtTo = DateTime.MaxValue;
@@ -2248,11 +2237,9 @@ namespace PSTWriter
             Aspose.Email.Outlook.MapiCalendar objAppointment = null;
             Aspose.Email.Outlook.Pst.FolderInfo desFolder = null;
             Aspose.Email.Mail.Appointment appoint = null;
-            MapiRecipientCollection oRecipientsColl = new MapiRecipientCollection();
             Aspose.Email.Mail.MailAddressCollection objAddrColl = new Aspose.Email.Mail.MailAddressCollection();
             Aspose.Email.Mail.MailMessage ovMail = null;
             MapiMessage message = null;
-            Aspose.Email.Mail.MailAddressCollection objMailAddressColl = null;
             MailManipulator oMailManip = null;
             String strContainerClass = null;
 
@@ -2451,9 +2438,9 @@ namespace PSTWriter
                         }
                         #endregion all day Event
 
-                        if (null != ((GenericMessageItem)p_AppointmentObj).Attachments)
+                        if (null != p_AppointmentObj.Attachments)
                         {
-                            foreach (TORTEZA.SysMessagingItems.Attachment attach in ((GenericMessageItem)p_AppointmentObj).Attachments)
+                            foreach (TORTEZA.SysMessagingItems.Attachment attach in p_AppointmentObj.Attachments)
                             {
                                 try
                                 {
@@ -2464,8 +2451,8 @@ namespace PSTWriter
                                     else if (attach.AsArray == null && attach.IsEmbeded)
                                     {
                                         efPath = CreateEmbeddedAttachment(efPath, attach);
-                                        string filePathssa = System.IO.Path.GetFileName(efPath);
-                                        objAppointment.Attachments.Add(filePathssa, System.IO.File.ReadAllBytes(efPath));
+                                        string strAttachFileName = System.IO.Path.GetFileName(efPath);
+                                        objAppointment.Attachments.Add(strAttachFileName, System.IO.File.ReadAllBytes(efPath));
                                         System.IO.File.Delete(efPath);
                                     }
                                 }
@@ -2500,7 +2487,6 @@ namespace PSTWriter
         private Boolean saveAppoinmentToPST(AppointmentItem p_AppointmentObj, String p_FolderPath, FolderType p_FolderType, Boolean p_blNew)
         {
             String strLocation = string.Empty;
-            String strSubject = string.Empty;
             String strBody = string.Empty;
             String strText = string.Empty;
             DateTime dtFrom = DateTime.MinValue;
@@ -2656,14 +2642,14 @@ namespace PSTWriter
                                 }
                             }
                             objMIMEAppointment.Save(tempAPPFileName, Aspose.Email.Mail.AppointmentSaveFormat.Ics);
-                            Aspose.Email.Mail.Appointment demoOfCalendar = Aspose.Email.Mail.Appointment.Load(tempAPPFileName);
+                            Aspose.Email.Mail.Appointment objLoadedAppointment = Aspose.Email.Mail.Appointment.Load(tempAPPFileName);
                             MailMessage oMail = new MailMessage();
-                            oMail.AddAlternateView(demoOfCalendar.RequestApointment());
+                            oMail.AddAlternateView(objLoadedAppointment.RequestApointment());
                             MapiMessage message = MapiMessage.FromMailMessage(oMail);
 
-                            if (null != ((GenericMessageItem)p_AppointmentObj).Attachments)
+                            if (null != p_AppointmentObj.Attachments)
                             {
-                                foreach (TORTEZA.SysMessagingItems.Attachment attach in ((GenericMessageItem)p_AppointmentObj).Attachments)
+                                foreach (TORTEZA.SysMessagingItems.Attachment attach in p_AppointmentObj.Attachments)
                                 {
                                     try
                                     {
@@ -2906,7 +2892,7 @@ namespace PSTWriter
 
         private void getRecipeintCollection(string p_Recipent, string p_RecName, MapiRecipientType p_RecipentType, ref MapiRecipientCollection p_RecList)
         {
-            string[] m_strMailToAddresses = null;
+            string[] arrSeparators = null;
             string[] MailAddresses = null;
             int iCounter = 0;
             try
@@ -2914,8 +2900,8 @@ namespace PSTWriter
 
                 if (null == p_RecList)
                     p_RecList = new MapiRecipientCollection();
-                m_strMailToAddresses = new string[] { ";" };
-                MailAddresses = p_Recipent.Split(m_strMailToAddresses, StringSplitOptions.None);
+                arrSeparators = new string[] { ";" };
+                MailAddresses = p_Recipent.Split(arrSeparators, StringSplitOptions.None);
                 iCounter = MailAddresses.Length;
                 for (int i = 0; i < iCounter; i++)
                 {
@@ -2933,7 +2919,7 @@ namespace PSTWriter
 
         private void getMailAddressCollection(string p_Recipent, string p_RecName, MapiRecipientType p_RecipentType, ref Aspose.Email.Mail.MailAddressCollection p_MailAddressList)
         {
-            string[] m_strMailToAddresses = null;
+            string[] arrSeparators = null;
             string[] MailAddresses = null;
             int iCounter = 0;
             try
@@ -2941,8 +2927,8 @@ namespace PSTWriter
 
                 if (null == p_MailAddressList)
                     p_MailAddressList = new Aspose.Email.Mail.MailAddressCollection();
-                m_strMailToAddresses = new string[] { ";" };
-                MailAddresses = p_Recipent.Split(m_strMailToAddresses, StringSplitOptions.None);
+                arrSeparators = new string[] { ";" };
+                MailAddresses = p_Recipent.Split(arrSeparators, StringSplitOptions.None);
                 iCounter = MailAddresses.Length;
                 for (int i = 0; i < iCounter; i++)
                 {
@@ -2963,15 +2949,15 @@ namespace PSTWriter
 
         private void getCalendarAttendees(string p_Recipent, MapiRecipientType p_RecipentType, ref MapiCalendarAttendees pCalendrAttendees)
         {
-            string[] m_strMailToAddresses = null;
+            string[] arrSeparators = null;
             string[] MailAddresses = null;
             int iCounter = 0;
             try
             {
                 if (null == pCalendrAttendees)
                     pCalendrAttendees = new MapiCalendarAttendees();
-                m_strMailToAddresses = new string[] { ";" };
-                MailAddresses = p_Recipent.Split(m_strMailToAddresses, StringSplitOptions.None);
+                arrSeparators = new string[] { ";" };
+                MailAddresses = p_Recipent.Split(arrSeparators, StringSplitOptions.None);
                 iCounter = MailAddresses.Length;
                 for (int i = 0; i < iCounter; i++)
                 {
@@ -2992,13 +2978,13 @@ namespace PSTWriter
 
         private void AddTaskRecipeints(string p_Recipent, MapiRecipientType p_RecipentType, ref Aspose.Email.Outlook.MapiTask p_objTask)
         {
-            string[] m_strMailToAddresses = null;
+            string[] arrSeparators = null;
             string[] MailAddresses = null;
             int iCounter = 0;
             try
             {
-                m_strMailToAddresses = new string[] { ";" };
-                MailAddresses = p_Recipent.Split(m_strMailToAddresses, StringSplitOptions.None);
+                arrSeparators = new string[] { ";" };
+                MailAddresses = p_Recipent.Split(arrSeparators, StringSplitOptions.None);
 
                 iCounter = MailAddresses.Length;
                 for (int i = 0; i < iCounter; i++)
@@ -3330,9 +3316,9 @@ namespace PSTWriter
                     #region imageattach
                     try
                     {
-                        if (null != ((GenericMessageItem)p_ContactItemObj).Attachments)
+                        if (null != p_ContactItemObj.Attachments)
                         {
-                            foreach (TORTEZA.SysMessagingItems.Attachment attach in ((GenericMessageItem)p_ContactItemObj).Attachments)
+                            foreach (TORTEZA.SysMessagingItems.Attachment attach in p_ContactItemObj.Attachments)
                             {
                                 try
                                 {
@@ -3367,8 +3353,8 @@ namespace PSTWriter
                                         else if (attach.AsArray == null && attach.IsEmbeded)
                                         {
                                             filepath = CreateEmbeddedAttachment(filepath, attach);
-                                            string filePath = System.IO.Path.GetFileName(filepath);
-                                            objContact.Attachments.Add(filePath, System.IO.File.ReadAllBytes(filepath));
+                                            string strAttachFileName = System.IO.Path.GetFileName(filepath);
+                                            objContact.Attachments.Add(strAttachFileName, System.IO.File.ReadAllBytes(filepath));
                                             System.IO.File.Delete(filepath);
                                         }
                                     }
@@ -3398,8 +3384,7 @@ namespace PSTWriter
                             if (!string.IsNullOrEmpty(p_ContactItemObj.Categories))
                             {
                                 char[] splitCategories = { ',', ';' };
-                                string[] arrCatogories = p_ContactItemObj.Categories.Split(splitCategories, StringSplitOptions.RemoveEmptyEntries);
-                                objContact.Categories = arrCatogories;
+                                objContact.Categories = p_ContactItemObj.Categories.Split(splitCategories, StringSplitOptions.RemoveEmptyEntries);
                             }
                         }
                         catch (Exception exception)
@@ -3408,10 +3393,10 @@ namespace PSTWriter
                         }
                         #endregion
 
-                        MemoryStream wc = new MemoryStream();
-                        objContact.Save(wc, Aspose.Email.Outlook.ContactSaveFormat.Msg);
-                        wc.Position = 0;
-                        MapiMessage message = MapiMessage.FromStream(wc);
+                        MemoryStream msContact = new MemoryStream();
+                        objContact.Save(msContact, Aspose.Email.Outlook.ContactSaveFormat.Msg);
+                        msContact.Position = 0;
+                        MapiMessage message = MapiMessage.FromStream(msContact);
                         FollowUpManager.SetOptions(message, options);
                         message.Save("MapiContactWithOptions.msg");
                         objContact = (MapiContact)message.ToMapiMessageItem();
@@ -3528,10 +3513,7 @@ namespace PSTWriter
                     }
                     try
                     {
-                        Aspose.Email.Outlook.MapiProperty objProperty;
-                        objProperty = new Aspose.Email.Outlook.MapiProperty(Aspose.Email.Outlook.MapiPropertyTag.PR_IMPORTANCE, BitConverter.GetBytes(p_objTaskItem.Importance));
-                        iTask.SetProperty(objProperty);
-                        objProperty = null;
+                        iTask.SetProperty(new Aspose.Email.Outlook.MapiProperty(Aspose.Email.Outlook.MapiPropertyTag.PR_IMPORTANCE, BitConverter.GetBytes(p_objTaskItem.Importance)));
                     }
                     catch (Exception exception)
                     {
@@ -3540,10 +3522,7 @@ namespace PSTWriter
 
                     try
                     {
-                        Aspose.Email.Outlook.MapiProperty objProperty;
-                        objProperty = new Aspose.Email.Outlook.MapiProperty(Aspose.Email.Outlook.MapiPropertyTag.PR_PRIORITY, BitConverter.GetBytes(p_objTaskItem.Priority));
-                        iTask.SetProperty(objProperty);
-                        objProperty = null;
+                        iTask.SetProperty(new Aspose.Email.Outlook.MapiProperty(Aspose.Email.Outlook.MapiPropertyTag.PR_PRIORITY, BitConverter.GetBytes(p_objTaskItem.Priority)));
                     }
                     catch (Exception exception)
                     {
@@ -3632,9 +3611,9 @@ namespace PSTWriter
                     {
 
                     }
-                    if (null != ((GenericMessageItem)p_objTaskItem).Attachments)
+                    if (null != p_objTaskItem.Attachments)
                     {
-                        foreach (TORTEZA.SysMessagingItems.Attachment attach in ((GenericMessageItem)p_objTaskItem).Attachments)
+                        foreach (TORTEZA.SysMessagingItems.Attachment attach in p_objTaskItem.Attachments)
                         {
                             try
                             {
@@ -3645,8 +3624,8 @@ namespace PSTWriter
                                 else if (attach.AsArray == null && attach.IsEmbeded)
                                 {
                                     filePath = CreateEmbeddedAttachment(filePath, attach);
-                                    string filePathsss = System.IO.Path.GetFileName(filePath);
-                                    iTask.Attachments.Add(filePathsss, System.IO.File.ReadAllBytes(filePath));
+                                    string strAttachFileName = System.IO.Path.GetFileName(filePath);
+                                    iTask.Attachments.Add(strAttachFileName, System.IO.File.ReadAllBytes(filePath));
                                     System.IO.File.Delete(filePath);
                                 }
                             }
@@ -3658,16 +3637,14 @@ namespace PSTWriter
                 }
                 catch (Exception exception)
                 {
-                    string msgg = "Erroe while assigning Task property due to :- " + exception.Message + System.Environment.NewLine;
-                    m_objLogFile.LogError(CLASS_NAME, "AddTaskItem", msgg);
+                    m_objLogFile.LogError(CLASS_NAME, "AddTaskItem", "Erroe while assigning Task property due to :- " + exception.Message + System.Environment.NewLine);
                 }
                 try
                 {
                     if (!string.IsNullOrEmpty(p_objTaskItem.Categories))
                     {
                         char[] splitCategories = { ',', ';' };
-                        string[] arrCatogories = p_objTaskItem.Categories.Split(splitCategories, StringSplitOptions.RemoveEmptyEntries);
-                        iTask.Categories = arrCatogories;
+                        iTask.Categories = p_objTaskItem.Categories.Split(splitCategories, StringSplitOptions.RemoveEmptyEntries);
                     }
                 }
                 catch (Exception exception)
@@ -3692,15 +3669,13 @@ namespace PSTWriter
                 }
                 catch (Exception exception)
                 {
-                    string msg = "Error while adding Task object to task folder due to :- " + exception.Message + System.Environment.NewLine;
-                    m_objLogFile.LogError(CLASS_NAME, "AddTaskItem", msg);
+                    m_objLogFile.LogError(CLASS_NAME, "AddTaskItem", "Error while adding Task object to task folder due to :- " + exception.Message + System.Environment.NewLine);
                     return false;
                 }
             }
             catch (Exception exception)
             {
-                string msg = "Erroe while adding task details due to :- " + exception.Message + System.Environment.NewLine;
-                m_objLogFile.LogError(CLASS_NAME, "AddTaskItem", msg);
+                m_objLogFile.LogError(CLASS_NAME, "AddTaskItem", "Erroe while adding task details due to :- " + exception.Message + System.Environment.NewLine);
                 return false;
             }
             return true;
@@ -3712,8 +3687,7 @@ namespace PSTWriter
         {
             TORTEZA.SysMessagingItems.Mail objEmbeddedMail = (TORTEZA.SysMessagingItems.Mail)attach.EmbeddedMessage;
 
-            char[] arrInvalidChars = System.IO.Path.GetInvalidFileNameChars();
-            foreach (char invalidch in arrInvalidChars)
+            foreach (char invalidch in System.IO.Path.GetInvalidFileNameChars())
             {
                 attach.FileName = attach.FileName.Replace(invalidch, '_');
             }
@@ -3770,7 +3744,7 @@ namespace PSTWriter
                     //description property
                     if (!string.IsNullOrEmpty(JrnlItem.TypeDescription)) objJournal.Description = JrnlItem.TypeDescription;
                     //flags
-                    if(null != ((GenericMessageItem)JrnlItem).Attachments && ((GenericMessageItem)JrnlItem).Attachments.Count>0)
+                    if(null != JrnlItem.Attachments && JrnlItem.Attachments.Count>0)
                         objJournal.Flags = MapiJournalFlags.HasAttachment;
                     else
                         objJournal.Flags = MapiJournalFlags.NoFlags;
@@ -3792,16 +3766,15 @@ namespace PSTWriter
                     if (!string.IsNullOrEmpty(JrnlItem.Categories))
                     {
                         char[] splitCategories = { ',', ';' };
-                        string[] arrCatogories = JrnlItem.Categories.Split(splitCategories, StringSplitOptions.RemoveEmptyEntries);
-                        objJournal.Categories = arrCatogories;
+                        objJournal.Categories = JrnlItem.Categories.Split(splitCategories, StringSplitOptions.RemoveEmptyEntries);
                     }
                     #endregion
                     //rtf body
                     if (!string.IsNullOrEmpty(JrnlItem.RTFBody)) { RichTextBox ObjRTBody = new RichTextBox(); try { ObjRTBody.Rtf = JrnlItem.RTFBody; objJournal.Body = ObjRTBody.Text; }finally{ if(ObjRTBody != null) ObjRTBody.Dispose(); } }
                     //attachment
-                    if (null != ((GenericMessageItem)JrnlItem).Attachments)
+                    if (null != JrnlItem.Attachments)
                     {
-                        foreach (TORTEZA.SysMessagingItems.Attachment attach in ((GenericMessageItem)JrnlItem).Attachments)
+                        foreach (TORTEZA.SysMessagingItems.Attachment attach in JrnlItem.Attachments)
                         {
                             try
                             {
@@ -3812,8 +3785,8 @@ namespace PSTWriter
                                 else if (attach.AsArray == null && attach.IsEmbeded)
                                 {
                                     filePath = CreateEmbeddedAttachment(filePath, attach);
-                                    string filePathsss = System.IO.Path.GetFileName(filePath);
-                                    objJournal.Attachments.Add(filePathsss, System.IO.File.ReadAllBytes(filePath));
+                                    string strAttachFileName = System.IO.Path.GetFileName(filePath);
+                                    objJournal.Attachments.Add(strAttachFileName, System.IO.File.ReadAllBytes(filePath));
                                     System.IO.File.Delete(filePath);
                                 }
                             }
@@ -3920,11 +3893,11 @@ namespace PSTWriter
                                 objParentFolder = objCurrFolder.GetSubFolder(arrNodeNames[iCounter]);
                                 if (objParentFolder == null)
                                 {
-                                    string scanFolderName = arrNodeNames[iCounter].Replace(@"%2F", "/").Replace(@"%5C", "\\").Replace(@"%25", "%");
-                                    objParentFolder = objCurrFolder.GetSubFolder(scanFolderName);
+                                    string decodedFolderName = arrNodeNames[iCounter].Replace(@"%2F", "/").Replace(@"%5C", "\\").Replace(@"%25", "%");
+                                    objParentFolder = objCurrFolder.GetSubFolder(decodedFolderName);
                                     if (objParentFolder == null)
                                     {
-                                        objParentFolder = objCurrFolder.AddSubFolder(scanFolderName, containerClass);
+                                        objParentFolder = objCurrFolder.AddSubFolder(decodedFolderName, containerClass);
                                     }
 
                                 }
@@ -3985,14 +3958,12 @@ namespace PSTWriter
                 string strContact_2_Name = "Sample Contact Two";
                 string strContact_2_Email = "contact.two@mail.example";
 
-                using (Aspose.Email.Outlook.Pst.PersonalStorage m_PersonalStorage = Aspose.Email.Outlook.Pst.PersonalStorage.Create("C:\\Users\\sampleuser\\Desktop\\EMAIL_11111\\contact_" + System.DateTime.Now.Year + "_" + System.DateTime.Now.Month + "_" + System.DateTime.Now.Day + "_" + System.DateTime.Now.Hour + "_" + System.DateTime.Now.Minute + "_" + System.DateTime.Now.Second + ".pst", Aspose.Email.Outlook.Pst.FileFormatVersion.Unicode))
+                using (Aspose.Email.Outlook.Pst.PersonalStorage objSampleStorage = Aspose.Email.Outlook.Pst.PersonalStorage.Create("C:\\Users\\sampleuser\\Desktop\\EMAIL_11111\\contact_" + System.DateTime.Now.Year + "_" + System.DateTime.Now.Month + "_" + System.DateTime.Now.Day + "_" + System.DateTime.Now.Hour + "_" + System.DateTime.Now.Minute + "_" + System.DateTime.Now.Second + ".pst", Aspose.Email.Outlook.Pst.FileFormatVersion.Unicode))
                 {
-                    FolderInfo oContactFolder = m_PersonalStorage.CreatePredefinedFolder("Contacts", StandardIpmFolder.Contacts);
+                    FolderInfo oContactFolder = objSampleStorage.CreatePredefinedFolder("Contacts", StandardIpmFolder.Contacts);
 
                     String entry1 = oContactFolder.AddMapiMessageItem(new MapiContact(strContact_1_Name, strContact_1_Email));
                     String entry2 = oContactFolder.AddMapiMessageItem(new MapiContact(strContact_2_Name, strContact_2_Email));
-
-                    MapiContact contact = new MapiContact();
 
                     MapiDistributionListMember DL_Member_1 = new MapiDistributionListMember(strContact_1_Name, strContact_1_Email);
                     DL_Member_1.EntryIdType = MapiDistributionListEntryIdType.ContactId;
@@ -4004,9 +3975,9 @@ namespace PSTWriter
 
 
                     //---Creating dist list
-                    MapiDistributionListMemberCollection mapiRecipientCollection = new MapiDistributionListMemberCollection { DL_Member_1, DL_Member_2 };
+                    MapiDistributionListMemberCollection objDLMembers = new MapiDistributionListMemberCollection { DL_Member_1, DL_Member_2 };
 
-                    MapiDistributionList DL = new MapiDistributionList("Contact list", mapiRecipientCollection);
+                    MapiDistributionList DL = new MapiDistributionList("Contact list", objDLMembers);
                     oContactFolder.AddMapiMessageItem(DL);
 
                 }
@@ -4017,14 +3988,14 @@ namespace PSTWriter
 
                 #region Sample 2... Without using Contacts. Create MapiDistributionList
 
-                using (Aspose.Email.Outlook.Pst.PersonalStorage m_PersonalStorage = Aspose.Email.Outlook.Pst.PersonalStorage.Create("C:\\Users\\sampleuser\\Desktop\\EMAIL_11111\\contact_" + System.DateTime.Now.Year + "_" + System.DateTime.Now.Month + "_" + System.DateTime.Now.Day + "_" + System.DateTime.Now.Hour + "_" + System.DateTime.Now.Minute + "_" + System.DateTime.Now.Second + ".pst", Aspose.Email.Outlook.Pst.FileFormatVersion.Unicode))
+                using (Aspose.Email.Outlook.Pst.PersonalStorage objSampleStorage = Aspose.Email.Outlook.Pst.PersonalStorage.Create("C:\\Users\\sampleuser\\Desktop\\EMAIL_11111\\contact_" + System.DateTime.Now.Year + "_" + System.DateTime.Now.Month + "_" + System.DateTime.Now.Day + "_" + System.DateTime.Now.Hour + "_" + System.DateTime.Now.Minute + "_" + System.DateTime.Now.Second + ".pst", Aspose.Email.Outlook.Pst.FileFormatVersion.Unicode))
                 {
-                    FolderInfo oContactFolder = m_PersonalStorage.CreatePredefinedFolder("Contacts", StandardIpmFolder.Contacts);
-                    MapiDistributionListMemberCollection mapiRecipientCollection = new MapiDistributionListMemberCollection();
-                    mapiRecipientCollection.Add(new MapiDistributionListMember("Sample Member One", "member.one@mail.example"));
-                    mapiRecipientCollection.Add(new MapiDistributionListMember("Sample Member Two", "member.two@mail.example"));
+                    FolderInfo oContactFolder = objSampleStorage.CreatePredefinedFolder("Contacts", StandardIpmFolder.Contacts);
+                    MapiDistributionListMemberCollection objDLMembers = new MapiDistributionListMemberCollection();
+                    objDLMembers.Add(new MapiDistributionListMember("Sample Member One", "member.one@mail.example"));
+                    objDLMembers.Add(new MapiDistributionListMember("Sample Member Two", "member.two@mail.example"));
 
-                    MapiDistributionList DL_2 = new MapiDistributionList("Simple list", mapiRecipientCollection);
+                    MapiDistributionList DL_2 = new MapiDistributionList("Simple list", objDLMembers);
                     // add dist list item to contact folder
                     oContactFolder.AddMapiMessageItem(DL_2);
                 }
