@@ -193,14 +193,14 @@ namespace TORTEZA.SysMessagingItems
         public string ContentID;
         public bool Hidden;
         public bool AttachmentContactPhoto;
-        /// <summary>(sic) true when EmbeddedMessage holds a Mail</summary>
+        /// <summary>True when EmbeddedMessage holds a Mail</summary>
         public bool IsEmbeded;
         public GenericMessageItem EmbeddedMessage;
     }
 
     public class Mail : GenericMessageItem
     {
-        public MailID m_objMail_ID = new MailID();
+        public MailID m_objMailID = new MailID();
         public string m_strEMLFilePath;
         public string FolderPath;
         public string MD5;
@@ -244,15 +244,6 @@ namespace TORTEZA.SysMessagingItems
 
         public Mail() : base(IPMClassType.Mail)
         {
-        }
-
-        /// <summary>
-        /// Same id as m_objMail_ID
-        /// </summary>
-        public MailID m_objMailID
-        {
-            get { return m_objMail_ID; }
-            set { m_objMail_ID = value; }
         }
     }
 

@@ -259,13 +259,13 @@ namespace ReaderDXL
 
       try
       {
-        p_ObjMail.m_objMail_ID = new MailID(this.m_strReaderID, m_objMailbox.m_objMailboxID.m_strMailboxID.ToString(), p_strFolderID.ToString(), p_strMailID.ToString(), m_objFolder.m_FolderType);
+        p_ObjMail.m_objMailID = new MailID(this.m_strReaderID, m_objMailbox.m_objMailboxID.m_strMailboxID.ToString(), p_strFolderID.ToString(), p_strMailID.ToString(), m_objFolder.m_FolderType);
         TORTEZA.SysMessagingItems.Attachment f_objToAssign;
 
         for (int i = 0; i < p_ObjMail.Attachments.Count; i++)
         {
           f_objToAssign = (TORTEZA.SysMessagingItems.Attachment)p_ObjMail.Attachments[i];
-          f_objToAssign.Attachment_ID.m_objItemID = p_ObjMail.m_objMail_ID;
+          f_objToAssign.Attachment_ID.m_objItemID = p_ObjMail.m_objMailID;
           p_ObjMail.Attachments[i] = f_objToAssign;
         }
         p_ObjMail.m_objMailID.m_strMailID = p_strMailID.ToString();
@@ -372,7 +372,7 @@ namespace ReaderDXL
                 string Type = f_objNewMsg.GetType().ToString();
                 if (String.Equals("TORTEZA.SysMessagingItems.Mail", Type))
                 {
-                  if (!m_strCurrentFolderID.Equals(((Mail)f_objNewMsg).m_objMail_ID.m_objFolderID.m_strFolderID))
+                  if (!m_strCurrentFolderID.Equals(((Mail)f_objNewMsg).m_objMailID.m_objFolderID.m_strFolderID))
                   {
                     iMailCount = 0;
                     break;
@@ -640,7 +640,7 @@ namespace ReaderDXL
         for (int i = 0; i < f_objMail.Attachments.Count; i++)
         {
           f_objToAssign = (TORTEZA.SysMessagingItems.Attachment)f_objMail.Attachments[i];
-          f_objToAssign.Attachment_ID.m_objItemID = f_objMail.m_objMail_ID;
+          f_objToAssign.Attachment_ID.m_objItemID = f_objMail.m_objMailID;
           f_objMail.Attachments[i] = f_objToAssign;
         }
         p_objItem = f_objMail;

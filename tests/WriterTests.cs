@@ -72,7 +72,7 @@ namespace ConverterTests
     private Mail MailWithFile(string p_strSubject, bool p_bFileThere)
     {
       Mail f_objMail = new Mail { Subject = p_strSubject, To = "bob@x.com; cy@x.com", CC = "dan@x.com", BCC = "eve@x.com", SenderName = "Ann", SenderEmailAddress = "ann@x.com", SentOn = new DateTime(2020, 1, 2, 3, 4, 5), Importance = 1, Body = "Hello" };
-      f_objMail.m_objMail_ID = new MailID("r1", "mb", "f1", p_strSubject, FolderType.Mail);
+      f_objMail.m_objMailID = new MailID("r1", "mb", "f1", p_strSubject, FolderType.Mail);
       Attachment f_objAttach = new Attachment { FileName = "a.txt", AsArray = new byte[] { 72, 105 } };
       f_objAttach.Attachment_Path = Path.Combine(m_root, "Attach", "1", "a.txt");
       if (p_bFileThere)
