@@ -24,11 +24,10 @@ namespace ReaderDXL
 
         private DXLManager GenerateInstance(CreateParam p_objCreateParams)
         {
-            DXLManager objManager = new ReadDXL(p_objCreateParams);
-            return objManager;
+            return new ReadDXL(p_objCreateParams);
         }
 
-        #region Method to be Removed
+        #region Not Supported
 
         public override object InitialiseSession()
         {
@@ -50,6 +49,6 @@ namespace ReaderDXL
             throw new NotSupportedException();
         }
 
-        #endregion Method to be Removed
+        #endregion Not Supported
     }
 }

@@ -79,7 +79,7 @@ namespace ReaderDXL
     /// </summary>
     public abstract void DXLtoMSG(string p_dxlFilePath, string p_destPath, Folder p_objFolder, string p_strMailID, string p_strFolderID, out GenericMessageItem p_objItem);
 
-    #region Private Methods
+    #region Constructors
 
     /// <summary>
     /// Class constructor
@@ -104,7 +104,7 @@ namespace ReaderDXL
 
     #endregion
 
-    #region Core Classes
+    #region Reader State
 
     internal ScanParams m_objScanParams = null;
     private string CLASS_NAME = "DXLManager";
