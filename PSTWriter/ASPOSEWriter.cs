@@ -488,65 +488,65 @@ namespace PSTWriter
         #endregion splitPST
 
         #region Add
-        private void Add(ref Boolean f_itemCreated, ref string FolderPath, GenericMessageItem f_messageItem, ref ItemInfo f_InfoObj)
+        private void Add(ref Boolean p_bItemCreated, ref string p_strFolderPath, GenericMessageItem p_objMessageItem, ref ItemInfo p_objInfo)
         {
             Mail objMail = null;
-            switch (f_messageItem.m_objIPMClassType)
+            switch (p_objMessageItem.m_objIPMClassType)
             {
                 case IPMClassType.Mail:
-                    objMail = (Mail)f_messageItem;
-                    if (!string.IsNullOrEmpty(FolderPath))
+                    objMail = (Mail)p_objMessageItem;
+                    if (!string.IsNullOrEmpty(p_strFolderPath))
                     {
-                        if(FolderPath.Contains("($Inbox)")) FolderPath = FolderPath.Replace("($Inbox)", "Inbox");
-                        if (FolderPath.Contains("($Sent)")) FolderPath = FolderPath.Replace("($Sent)", "Sent Items");
-                        if (FolderPath.Contains("($Drafts)")) FolderPath = FolderPath.Replace("($Drafts)", "Drafts");
+                        if(p_strFolderPath.Contains("($Inbox)")) p_strFolderPath = p_strFolderPath.Replace("($Inbox)", "Inbox");
+                        if (p_strFolderPath.Contains("($Sent)")) p_strFolderPath = p_strFolderPath.Replace("($Sent)", "Sent Items");
+                        if (p_strFolderPath.Contains("($Drafts)")) p_strFolderPath = p_strFolderPath.Replace("($Drafts)", "Drafts");
                     }
-                    f_itemCreated = saveSysEmailToPST(objMail, objMail.m_strEMLFilePath, FolderPath, m_pstFileName, out _, FolderType.Mail);
+                    p_bItemCreated = saveSysEmailToPST(objMail, objMail.m_strEMLFilePath, p_strFolderPath, m_pstFileName, out _, FolderType.Mail);
 
-                    f_InfoObj.Subject = objMail.Subject;
-                    f_InfoObj.Type = ItemType.Mail;
-                    f_InfoObj.EmlPath = objMail.m_strEMLFilePath;
-                    f_InfoObj.SavedFilePath = m_createdPstFileName;
-                    f_InfoObj.ExportedEntryID = objMail.m_objMailID.GetUniqueID();
-                    f_InfoObj.MD5 = objMail.MD5;
-                    f_InfoObj.SHA1 = objMail.SHA1;
-                    f_InfoObj.Subject = objMail.Subject;
+                    p_objInfo.Subject = objMail.Subject;
+                    p_objInfo.Type = ItemType.Mail;
+                    p_objInfo.EmlPath = objMail.m_strEMLFilePath;
+                    p_objInfo.SavedFilePath = m_createdPstFileName;
+                    p_objInfo.ExportedEntryID = objMail.m_objMailID.GetUniqueID();
+                    p_objInfo.MD5 = objMail.MD5;
+                    p_objInfo.SHA1 = objMail.SHA1;
+                    p_objInfo.Subject = objMail.Subject;
                     break;
                 case IPMClassType.ContactItem:
-                    f_itemCreated = saveContactItemToPST((ContactItem)f_messageItem, FolderPath, FolderType.Contacts);
-                    f_InfoObj.Type = ItemType.Contact;
+                    p_bItemCreated = saveContactItemToPST((ContactItem)p_objMessageItem, p_strFolderPath, FolderType.Contacts);
+                    p_objInfo.Type = ItemType.Contact;
                     break;
                 case IPMClassType.DistList:
-                    f_itemCreated = saveDistLstItemToPST((DistListItem)f_messageItem, FolderPath, FolderType.Contacts);
-                    f_InfoObj.Type = ItemType.DistList;
+                    p_bItemCreated = saveDistLstItemToPST((DistListItem)p_objMessageItem, p_strFolderPath, FolderType.Contacts);
+                    p_objInfo.Type = ItemType.DistList;
                     break;
                 case IPMClassType.Appointment:
-                    AppointmentItem appointFileInfo = (AppointmentItem)f_messageItem;
-                    f_itemCreated = saveAppoinmentToPST(appointFileInfo, FolderPath, FolderType.Appointment);
+                    AppointmentItem appointFileInfo = (AppointmentItem)p_objMessageItem;
+                    p_bItemCreated = saveAppoinmentToPST(appointFileInfo, p_strFolderPath, FolderType.Appointment);
                     
-                    f_InfoObj.Subject = appointFileInfo.Subject;
-                    f_InfoObj.Type = ItemType.Appointment;
-                    f_InfoObj.EmlPath = appointFileInfo.ICSPath;
-                    f_InfoObj.SavedFilePath = m_createdPstFileName;
-                    f_InfoObj.ExportedEntryID = appointFileInfo.Appointment_ID.GetUniqueID();
-                    f_InfoObj.MD5 = appointFileInfo.MD5;
-                    f_InfoObj.SHA1 = appointFileInfo.SHA1;
-                    f_InfoObj.Subject = appointFileInfo.Subject;
+                    p_objInfo.Subject = appointFileInfo.Subject;
+                    p_objInfo.Type = ItemType.Appointment;
+                    p_objInfo.EmlPath = appointFileInfo.ICSPath;
+                    p_objInfo.SavedFilePath = m_createdPstFileName;
+                    p_objInfo.ExportedEntryID = appointFileInfo.Appointment_ID.GetUniqueID();
+                    p_objInfo.MD5 = appointFileInfo.MD5;
+                    p_objInfo.SHA1 = appointFileInfo.SHA1;
+                    p_objInfo.Subject = appointFileInfo.Subject;
                     break;
                 case IPMClassType.Task:
-                    f_itemCreated = saveTaskItemToPST((TaskItem)f_messageItem, FolderPath, FolderType.Task);
-                    f_InfoObj.Type = ItemType.Task;
+                    p_bItemCreated = saveTaskItemToPST((TaskItem)p_objMessageItem, p_strFolderPath, FolderType.Task);
+                    p_objInfo.Type = ItemType.Task;
                     break;
                 case IPMClassType.Note:
-                    f_itemCreated = saveNoteItemToPST((NoteItem)f_messageItem, FolderPath, FolderType.Note);
-                    f_InfoObj.Type = ItemType.Note;
+                    p_bItemCreated = saveNoteItemToPST((NoteItem)p_objMessageItem, p_strFolderPath, FolderType.Note);
+                    p_objInfo.Type = ItemType.Note;
                     break;
                 case IPMClassType.Journal:
-                    f_itemCreated = saveJournalItemToPST((JournalItem)f_messageItem, FolderPath, FolderType.Journal);
-                    f_InfoObj.Type = ItemType.Journal;
+                    p_bItemCreated = saveJournalItemToPST((JournalItem)p_objMessageItem, p_strFolderPath, FolderType.Journal);
+                    p_objInfo.Type = ItemType.Journal;
                     break;
             }
-            f_messageItem = null;
+            p_objMessageItem = null;
         }
 
         private Boolean saveDistLstItemToPST(DistListItem p_objDistListItem, string p_strFolderPath, FolderType p_FolderType)
@@ -1726,16 +1726,16 @@ namespace PSTWriter
             }
         }
 
-        private void GetCIDString(ref MailMessage f_ObjMailMessage, TORTEZA.SysMessagingItems.Attachment f_objAttach, ref String strcid)
+        private void GetCIDString(ref MailMessage p_objMailMessage, TORTEZA.SysMessagingItems.Attachment p_objAttach, ref String strcid)
         {
             string METHOD_NAME = "GetCIDString";
             LinkedResource objLinkresource = null;
             try
             {
-                strcid = strcid + "<img src=cid:" + f_objAttach.ContentID + ">  <br> <br>";
-                objLinkresource = new LinkedResource(f_objAttach.Attachment_Path);
-                objLinkresource.ContentId = f_objAttach.ContentID;
-                f_ObjMailMessage.LinkedResources.Add(objLinkresource);
+                strcid = strcid + "<img src=cid:" + p_objAttach.ContentID + ">  <br> <br>";
+                objLinkresource = new LinkedResource(p_objAttach.Attachment_Path);
+                objLinkresource.ContentId = p_objAttach.ContentID;
+                p_objMailMessage.LinkedResources.Add(objLinkresource);
                 objLinkresource = null;
             }
             catch (Exception exception)
@@ -2844,15 +2844,15 @@ namespace PSTWriter
             }
         }
 
-        private void AssignWeeklyRec_task(TORTEZA.SysMessagingItems.TaskItem p_TaskObj, ref Aspose.Email.Outlook.MapiCalendarWeeklyRecurrencePattern f_objWeekly)
+        private void AssignWeeklyRec_task(TORTEZA.SysMessagingItems.TaskItem p_TaskObj, ref Aspose.Email.Outlook.MapiCalendarWeeklyRecurrencePattern p_objWeekly)
         { 
             try
             {
                 TORTEZA.SysMessagingItems.Weekly oObjWeekly = p_TaskObj.ObjectRecurrence.WeeklyRecurrence;
-                f_objWeekly.EndDate = p_TaskObj.ObjectRecurrence.RecurrenceEndDate;
-                f_objWeekly.Period = (uint)(oObjWeekly.Interval);
-                f_objWeekly.OccurrenceCount = (uint)(oObjWeekly.Occurrence);
-                f_objWeekly.WeekStartDay = p_TaskObj.ObjectRecurrence.RecurrenceStartDate.DayOfWeek;
+                p_objWeekly.EndDate = p_TaskObj.ObjectRecurrence.RecurrenceEndDate;
+                p_objWeekly.Period = (uint)(oObjWeekly.Interval);
+                p_objWeekly.OccurrenceCount = (uint)(oObjWeekly.Occurrence);
+                p_objWeekly.WeekStartDay = p_TaskObj.ObjectRecurrence.RecurrenceStartDate.DayOfWeek;
             }
             catch (Exception)
             {
