@@ -95,7 +95,7 @@ namespace ReaderDXL
     /// <param name="p_objCreateInstanceParams">CreateInstanceParams object</param>
     public DXLManager(CreateParam p_objCreateInstanceParams)
     {
-      this.p_objCreateInstanceParams = p_objCreateInstanceParams;
+      m_objCreateInstanceParams = p_objCreateInstanceParams;
       Initialization();
       m_Reader_Guid = Guid.NewGuid();
       m_objInstanceGuid = Guid.NewGuid();
@@ -118,8 +118,8 @@ namespace ReaderDXL
     protected Mailbox m_objMailbox = null;
 
     public string m_strReaderID = null;
-    public string p_FolderPath = null;
-    public string p_DestPath = null;
+    public string m_strFolderPath = null;
+    public string m_strDestPath = null;
     internal string m_strMailBoxName = null;
     internal GenericMessageItem m_GenericMessagingItem = null;
     protected Dictionary<string, string> FolderPathANDId = new Dictionary<string, string>();
@@ -127,7 +127,7 @@ namespace ReaderDXL
     //Dictionary<FolderUniqueID,FolderEntry>
     internal Dictionary<string, FolderEntry> m_GenericdictList = new Dictionary<string, FolderEntry>();
     internal string m_strCurrentFolderID = string.Empty;
-    public CreateParam p_objCreateInstanceParams;
+    public CreateParam m_objCreateInstanceParams;
 
     #endregion
 
@@ -190,7 +190,7 @@ namespace ReaderDXL
         m_objMailbox.m_objMailboxID = new MailboxID();
         m_objMailbox.m_objMailboxID.m_strReaderID = this.m_ReaderGuid.ToString();
         m_objMailbox.m_objMailboxID.m_strMailboxID = Guid.NewGuid().ToString();
-        m_objMailbox.m_strMailboxName = p_objCreateInstanceParams.m_strSourcePath;
+        m_objMailbox.m_strMailboxName = m_objCreateInstanceParams.m_strSourcePath;
 
         if (eGetMailbox != null)
           eGetMailbox(m_objMailbox);
@@ -792,11 +792,11 @@ namespace ReaderDXL
     {
       get
       {
-        return p_objCreateInstanceParams.m_strDestinationPath;
+        return m_objCreateInstanceParams.m_strDestinationPath;
       }
       set
       {
-        p_objCreateInstanceParams.m_strDestinationPath = value;
+        m_objCreateInstanceParams.m_strDestinationPath = value;
       }
     }
 
@@ -807,11 +807,11 @@ namespace ReaderDXL
     {
       get
       {
-        return p_objCreateInstanceParams.m_strSourcePath;
+        return m_objCreateInstanceParams.m_strSourcePath;
       }
       set
       {
-        p_objCreateInstanceParams.m_strSourcePath = value;
+        m_objCreateInstanceParams.m_strSourcePath = value;
       }
     }
 
@@ -897,20 +897,20 @@ namespace ReaderDXL
         cnt = 1;
         percent = 0;
         FolderPathANDId.Clear();
-        string f_strSourcePath = p_FolderPath;
-        attr = File.GetAttributes(p_FolderPath);
+        string f_strSourcePath = m_strFolderPath;
+        attr = File.GetAttributes(m_strFolderPath);
         try
         {
           if ((attr & FileAttributes.Directory) == FileAttributes.Directory)
-            CountTotalNoofFolder(p_FolderPath);
+            CountTotalNoofFolder(m_strFolderPath);
         }
         catch (Exception)
         {
         }
         if (m_folderCount > 0)
           percentPerFolder = 100d / m_folderCount;
-        GetFolderItems(p_FolderPath, true, parentTrack, out f_objItem);
-        p_FolderPath = f_strSourcePath;
+        GetFolderItems(m_strFolderPath, true, parentTrack, out f_objItem);
+        m_strFolderPath = f_strSourcePath;
         m_folderCount = 1;
         m_ScanProgress = false;
       }
@@ -1021,9 +1021,9 @@ namespace ReaderDXL
     /// </summary>
     /// <param name="p_FolderObj">Created folder object</param>
     /// <param name="p_strFolder">Folder path</param>
-    /// <param name="parentTrack">Parent track</param>
+    /// <param name="p_strParentTrack">Parent track</param>
     /// <returns>True if the folder object was created, false otherwise</returns>
-    public bool GetFolderObject(out Folder p_FolderObj, string p_strFolder, string parentTrack)
+    public bool GetFolderObject(out Folder p_FolderObj, string p_strFolder, string p_strParentTrack)
     {
       p_FolderObj = new Folder();
       p_FolderObj.m_objFolderID = new FolderID();
@@ -1068,22 +1068,22 @@ namespace ReaderDXL
     /// <summary>
     /// Walks a folder tree or a single DXL file and raises the mailbox, folder and item events
     /// </summary>
-    /// <param name="f_strFilePath">Folder or file path</param>
+    /// <param name="p_strFilePath">Folder or file path</param>
     /// <param name="flag">Unused flag</param>
     /// <param name="p_strParentTrack">Parent track</param>
-    /// <param name="f_object">Always null</param>
-    public void GetFolderItems(string f_strFilePath, bool flag, string p_strParentTrack, out GenericMessageItem f_object)
+    /// <param name="p_objItem">Always null</param>
+    public void GetFolderItems(string p_strFilePath, bool flag, string p_strParentTrack, out GenericMessageItem p_objItem)
     {
-      f_object = null;
+      p_objItem = null;
       try
       {
-        p_FolderPath = f_strFilePath;
-        FileAttributes attr = File.GetAttributes(p_FolderPath);
+        m_strFolderPath = p_strFilePath;
+        FileAttributes attr = File.GetAttributes(m_strFolderPath);
         FolderEntry ObjFolderEntry;
 
         if ((attr & FileAttributes.Directory) == FileAttributes.Directory)
         {
-          DirectoryInfo dirInfo = new DirectoryInfo(p_FolderPath);
+          DirectoryInfo dirInfo = new DirectoryInfo(m_strFolderPath);
           if (String.Equals(dirInfo.Name, "Program Files(x86)") || String.Equals(dirInfo.Name, "Program Files") || String.Equals(dirInfo.Name, "ProgramData") || String.Equals(dirInfo.Name, "Users") || String.Equals(dirInfo.Name, "Windows") || String.Equals(dirInfo.Name, "Recovery") || String.Equals(dirInfo.Name, "$RECYCLE.BIN") || String.Equals(dirInfo.Name, "System Volume Information") || String.Equals(dirInfo.Name, "Documents and Settings") || String.Equals(dirInfo.Name, "MSOCache"))
             return;
           dirInfo = null;
@@ -1094,49 +1094,49 @@ namespace ReaderDXL
               RaiseMailBoxFoundEvent();
             f_cnt++;
           }
-          GetFolderObject(out m_objFolder, p_FolderPath, parentTrack);
-          FolderPathANDId.Add(p_FolderPath, m_objFolder.m_objFolderID.m_strFolderID);
+          GetFolderObject(out m_objFolder, m_strFolderPath, parentTrack);
+          FolderPathANDId.Add(m_strFolderPath, m_objFolder.m_objFolderID.m_strFolderID);
           globalparent = m_objFolder.m_objFolderID.m_strFolderID;
           m_FolderKey = m_objFolder.m_objFolderID.m_strFolderID;
           if (!m_bStopProcess)
             raiseFolderFoundEvent(m_objFolder);
 
           ObjFolderEntry = new FolderEntry();
-          ObjFolderEntry.folderPath = p_FolderPath;
+          ObjFolderEntry.folderPath = m_strFolderPath;
           ObjFolderEntry.EntryList = null;
           m_GenericdictList.Add(m_objFolder.m_objFolderID.m_strFolderID, ObjFolderEntry);
 
           if (!m_ScanParams.m_objScanType.Equals(ScanType.NONE))
-            ScanFolderMails(p_FolderPath, m_objFolder.m_objFolderID.m_strFolderID);
+            ScanFolderMails(m_strFolderPath, m_objFolder.m_objFolderID.m_strFolderID);
 
           percent += percentPerFolder;
           if (null != eGetPercentage)
             eGetPercentage(Convert.ToInt32(percent));
           m_FolderKey = null;
 
-          string[] subFolders = Directory.GetDirectories(p_FolderPath);
+          string[] subFolders = Directory.GetDirectories(m_strFolderPath);
           foreach (string subFolder in subFolders)
           {
-            GetFolderItems(subFolder, true, f_parentTrack, out f_object);
+            GetFolderItems(subFolder, true, f_parentTrack, out p_objItem);
           }
         }
         else
         {
-          string strExtension = Path.GetExtension(f_strFilePath);
+          string strExtension = Path.GetExtension(p_strFilePath);
           if (strExtension == ".dxl" || strExtension == ".DXL")
           {
             RaiseMailBoxFoundEvent();
-            GetFolderObject(out m_objFolder, p_FolderPath, null);
+            GetFolderObject(out m_objFolder, m_strFolderPath, null);
             raiseFolderFoundEvent(m_objFolder);
             m_FolderKey = m_objFolder.m_objFolderID.m_strFolderID;
 
             ObjFolderEntry = new FolderEntry();
-            ObjFolderEntry.folderPath = p_FolderPath;
+            ObjFolderEntry.folderPath = m_strFolderPath;
             ObjFolderEntry.EntryList = null;
             m_GenericdictList.Add(m_objFolder.m_objFolderID.m_strFolderID, ObjFolderEntry);
 
             if (!m_ScanParams.m_objScanType.Equals(ScanType.NONE))
-              ScanFolderMails(p_FolderPath, m_objFolder.m_objFolderID.m_strFolderID);
+              ScanFolderMails(m_strFolderPath, m_objFolder.m_objFolderID.m_strFolderID);
 
             if (!m_bStopProcess)
             {

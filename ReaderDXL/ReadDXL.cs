@@ -39,7 +39,7 @@ namespace ReaderDXL
     /// <param name="p_objCreateParams">CreateParam object holding the source and destination paths</param>
     public ReadDXL(CreateParam p_objCreateParams) : base(p_objCreateParams)
     {
-      p_FolderPath = p_objCreateParams.m_strSourcePath;
+      m_strFolderPath = p_objCreateParams.m_strSourcePath;
     }
 
     #endregion
