@@ -106,7 +106,6 @@ namespace ReaderDXL
 
     #region Reader State
 
-    internal ScanParams m_objScanParams = null;
     private string CLASS_NAME = "DXLManager";
     private ExceptionLogger m_ObjLog = null;
     protected Guid m_Reader_Guid;
